@@ -1,0 +1,26 @@
+using System.Windows.Controls;
+using Common.Class;
+using Common.Interface;
+using DataController.Interface;
+using Custom_Controls.Global.KeyControl;
+using Windows.Policies;
+using Beldemex.Common;
+using Common.CustomControlEventArgs;
+
+namespace Custom_Controls.ScrewDriverSettings
+{
+    /// <summary>
+    /// Interaction logic for PrinterExport.xaml
+    /// </summary>
+    public partial class PrinterExport : UserControl
+    {
+        /// <summary>
+        /// InitializeComponent builds the control tree from the XAML; named elements stay null
+        /// until it has run, so it must come first.
+        /// </summary>
+        public PrinterExport()
+        {
+            InitializeComponent();
+        }
+    }
+}

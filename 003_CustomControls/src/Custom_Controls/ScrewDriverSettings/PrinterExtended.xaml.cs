@@ -1,0 +1,23 @@
+using System.Windows.Controls;
+using Common.Class;
+using Common.Interface;
+using DataController.Interface;
+using Common.CustomControlEventArgs;
+
+namespace Custom_Controls.ScrewDriverSettings
+{
+    /// <summary>
+    /// Interaction logic for PrinterExtended.xaml
+    /// </summary>
+    public partial class PrinterExtended : UserControl
+    {
+        /// <summary>
+        /// InitializeComponent must run first, because named elements defined in the XAML stay null
+        /// until it has built them.
+        /// </summary>
+        public PrinterExtended()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// Managed code reserves this byte count, so it must match the native type's size.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 456)]
+[UnsafeValueType]
+[NativeCppClass]
+internal struct CTwainApiEx
+{
+  private long _data;
+}

@@ -1,0 +1,12 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// Managed code reserves this byte count, so it must match the native type's size.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 12)]
+[NativeCppClass]
+internal struct StructBg
+{
+  private int _data;
+}

@@ -1,0 +1,13 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// Managed code reserves this byte count, so it must match the native type's size.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 47)]
+[NativeCppClass]
+[UnsafeValueType]
+internal struct StructBu
+{
+  private long _data;
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Client_Console
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,67 @@
+using System;
+using System.Threading.Tasks;
+using Beldemex.Library.RegistryAccess;
+
+namespace Client_Control_Panel.Models
+{
+    public class PrinterQuerier
+    {
+        public event Action<string> CurrentPrinterUpdated;
+
+        private readonly tlibPrintWrapper.tlibPrint m_tlibPrint = new tlibPrintWrapper.tlibPrint();
+
+        /// <summary>
+        /// Every printer is queried even after a failure, and the overall result is true only if
+        /// none failed.
+        /// </summary>
+        public async Task<bool> RunQuery(PrinterOptionsCollection printers)
+        {
+            var result = true;
+            foreach (var printer in printers.Printers)
+            {
+                var restart = result;
+                var success = await RunQuery(printer);
+                result = restart && success;
+            }
+            return result;
+        }
+
+        public async Task<bool> RunQuery(PrinterOptions printer)
+        {
+            var result = true;
+
+            // Denied printers are skipped and count as successes.
+            if (IsNotDenied(printer))
+            {
+                // Throws a NullReferenceException if nothing has subscribed to the event.
+                CurrentPrinterUpdated(printer.DisplayName);
+
+                var success = await QueryPrinter(printer);
+                result = success;
+            }
+
+            return result;
+        }
+
+        private bool IsNotDenied(PrinterOptions printer)
+        {
+            return printer.Restrictions != Restrictions.Deny;
+        }
+
+        private async Task<bool> QueryPrinter(PrinterOptions printer)
+        {
+            var success = false;
+            try
+            {
+                // Runs the blocking query off the UI thread.
+                await Task.Run(() => success = m_tlibPrint.QueryLocalPrinter(printer.Name));
+            }
+            catch (Exception)
+            {
+                // Even if the printer cannot be queried, move on
+                success = false;
+            }
+            return success;
+        }
+    }
+}
