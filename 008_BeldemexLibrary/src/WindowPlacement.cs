@@ -1,6 +1,8 @@
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Windows;
+using System.Windows.Interop;
 using System.Xml;
 using System.Xml.Serialization;
 using Beldemex.Library.WinApi.User32;
@@ -20,6 +22,16 @@ namespace Beldemex.Library
 
         const int SW_SHOWNORMAL = 1;
         const int SW_SHOWMINIMIZED = 2;
+
+        public static void SetPlacement(this Window window, string placementXml)
+        {
+            SetPlacement(new WindowInteropHelper(window).Handle, placementXml);
+        }
+
+        public static string GetPlacement(this Window window)
+        {
+            return GetPlacement(new WindowInteropHelper(window).Handle);
+        }
 
         public static void SetPlacement(System.IntPtr windowHandle, string placementXml)
         {

@@ -15,4 +15,11 @@ namespace Beldemex.Library.DataAccess
         Task<IEnumerable<TEntity>> GetAll();
         Task<TEntity> Update(TIdentifier id, TEntity entity);
     }
+
+    /// <summary>
+    /// The repository form keyed by an integer id.
+    /// </summary>
+    public interface IDataRepository<TEntity> : IDataRepository<TEntity, int>
+    {
+    }
 }

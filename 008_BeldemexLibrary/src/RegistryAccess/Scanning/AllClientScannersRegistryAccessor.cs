@@ -7,7 +7,6 @@ namespace Beldemex.Library.RegistryAccess.Scanning
     using System.Windows;
     using Microsoft.Win32;
     using Beldemex.Library.DataAccess;
-    using Beldemex.Library.Utilities;
 
     /// <summary>
     /// Repository over client scanners stored as numbered subkeys under the Scanners root, in the

@@ -4,7 +4,6 @@ namespace Beldemex.Library.RegistryAccess.Scanning
     using System.Threading.Tasks;
     using Microsoft.Win32;
     using Beldemex.Library.DataAccess;
-    using Beldemex.Library.Utilities;
 
     /// <summary>
     /// Reads and writes the common scanner values in the single key at ScannerRoot. Callers

@@ -5,7 +5,6 @@ namespace Beldemex.Library.RegistryAccess.Scanning
     using System.Windows;
     using Microsoft.Win32;
     using Beldemex.Library.DataAccess;
-    using Beldemex.Library.Utilities;
 
     /// <summary>
     /// Server-wide scanning settings, read from HKLM only and written to both the native and

@@ -1,0 +1,34 @@
+namespace Beldemex.Library
+{
+    /// <summary>
+    /// Drives the lightbox (Custom_Controls.Lightbox) of the main window: one view model at a time
+    /// is shown over the window until it calls its CloseAction.
+    /// </summary>
+    public class LightboxViewModel : ObservableObject
+    {
+        public static LightboxViewModel Instance { get; } = new LightboxViewModel();
+
+        private SimplifyViewModel _content;
+        public SimplifyViewModel Content
+        {
+            get { return _content; }
+            private set
+            {
+                _content = value;
+                OnPropertyChanged();
+                OnPropertyChanged(nameof(IsShown));
+            }
+        }
+
+        public bool IsShown
+        {
+            get { return Content != null; }
+        }
+
+        public void Show(SimplifyViewModel content)
+        {
+            content.CloseAction = () => Content = null;
+            Content = content;
+        }
+    }
+}
