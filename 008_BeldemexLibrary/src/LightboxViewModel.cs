@@ -12,17 +12,7 @@ namespace Beldemex.Library
         public SimplifyViewModel Content
         {
             get { return _content; }
-            private set
-            {
-                _content = value;
-                OnPropertyChanged();
-                OnPropertyChanged(nameof(IsShown));
-            }
-        }
-
-        public bool IsShown
-        {
-            get { return Content != null; }
+            private set { _content = value; OnPropertyChanged(); }
         }
 
         public void Show(SimplifyViewModel content)
