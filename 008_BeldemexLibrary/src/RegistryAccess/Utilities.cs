@@ -16,6 +16,15 @@ namespace Beldemex.Library.RegistryAccess
         private const string PROGRAM_DATA_BELDEMEX_DEFAULT = @"C:\ProgramData\Beldemex";
 
 
+        /// <summary>
+        /// The registry helpers report their errors in a message box. Kept apart from the async
+        /// methods so that their bodies name no WPF type and also run where WPF is missing.
+        /// </summary>
+        private static void ShowError(string message)
+        {
+            System.Windows.MessageBox.Show(message, Resources.Error, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+        }
+
         public async static Task<RegistryKey> CreateSubKeyAsync(string sSubKey, bool bHKLM, bool bHKCU)
         {
             RegistryKey rkSubKey = null;
@@ -70,11 +79,11 @@ namespace Beldemex.Library.RegistryAccess
 
                     catch (Exception ex2)
                     {
-                        System.Windows.MessageBox.Show(ex2.Message, Resources.Error, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                        ShowError(ex2.Message);
                     }
                 }
                 else
-                    System.Windows.MessageBox.Show(ex.Message, Resources.Error, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                    ShowError(ex.Message);
             }
             // The result is null when neither hive was requested or both attempts failed. The
             // caller owns the key and must close it.
@@ -176,7 +185,7 @@ namespace Beldemex.Library.RegistryAccess
             }
             catch (Exception ex)
             {
-                System.Windows.MessageBox.Show(ex.Message, Resources.Error, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                ShowError(ex.Message);
             }
 
             return sIntallPath;
@@ -214,7 +223,7 @@ namespace Beldemex.Library.RegistryAccess
             }
             catch (Exception ex)
             {
-                System.Windows.MessageBox.Show(ex.Message, Resources.Error, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                ShowError(ex.Message);
             }
 
             return sVersion;
