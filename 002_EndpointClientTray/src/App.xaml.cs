@@ -11,6 +11,7 @@ using Beldemex.Library.NamedPipes;
 using Beldemex.Library.Notification.Models;
 using Beldemex.Library.Notification.Services;
 using EndpointClientTray.Utilities;
+using AppResources = EndpointClientTray.Properties.Resources;
 using ContextMenuStrip = System.Windows.Forms.ContextMenuStrip;
 using ToolStripMenuItem = System.Windows.Forms.ToolStripMenuItem;
 using ToolStripSeparator = System.Windows.Forms.ToolStripSeparator;
@@ -111,16 +112,16 @@ namespace EndpointClientTray
             // the user is prompted to sign in.
             if (_registryTCPSettings.AutoLogin && _registryTCPSettings.ConnectBtnEnabled)
             {
-                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(Properties.Resources.Company, ApplicationNotificationType.AutoLogin, Properties.Resources.NotifyAutoLogin, AUTOLOGIN_NOTIFICATION_TIMEOUT));
-                _systemTrayIcon.SendStatus(Properties.Resources.NotifyAutoLoginStatus);
+                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.AutoLogin, AppResources.NotifyAutoLogin, AUTOLOGIN_NOTIFICATION_TIMEOUT));
+                _systemTrayIcon.SendStatus(AppResources.NotifyAutoLoginStatus);
                 // One-shot timer (no period) that fires when the notification expires. Clicking
                 // the notification first sets _abortAutoLogin.
                 _autoLoginTimer = new Timer(AutoLoginTimerElapsed, _abortAutoLogin, AUTOLOGIN_NOTIFICATION_TIMEOUT, Timeout.Infinite);
             }
             else
             {
-                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(Properties.Resources.Company, ApplicationNotificationType.Login, Properties.Resources.NotifyLoginRequired, NOTIFICATION_TIMEOUT));
-                _systemTrayIcon.SendStatus(Properties.Resources.NotifyLoginRequiredStatus);
+                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.Login, AppResources.NotifyLoginRequired, NOTIFICATION_TIMEOUT));
+                _systemTrayIcon.SendStatus(AppResources.NotifyLoginRequiredStatus);
             }
 
             base.OnStartup(e);
@@ -141,8 +142,8 @@ namespace EndpointClientTray
             }
             catch (Exception e)
             {
-                string text = Properties.Resources.ExceptionRegistryLoad + e.Message;
-                MessageBox.Show(text, Properties.Resources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
+                string text = AppResources.ExceptionRegistryLoad + e.Message;
+                MessageBox.Show(text, AppResources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
             return success;
@@ -165,8 +166,8 @@ namespace EndpointClientTray
                 bool success = await Connect(_registryTCPSettings);
                 if(!success)
                 {
-                    _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(Properties.Resources.Company, ApplicationNotificationType.Login, Properties.Resources.NotifyLoginRequired, NOTIFICATION_TIMEOUT));
-                    _systemTrayIcon.SendStatus(Properties.Resources.NotifyLoginRequiredStatus);
+                    _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.Login, AppResources.NotifyLoginRequired, NOTIFICATION_TIMEOUT));
+                    _systemTrayIcon.SendStatus(AppResources.NotifyLoginRequiredStatus);
                 }
             }
         }
@@ -182,7 +183,7 @@ namespace EndpointClientTray
             {
                 _lastMessage = obj;
                 SendMessage(obj);
-                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(Properties.Resources.Company, ApplicationNotificationType.GatewayOffline, obj, NOTIFICATION_TIMEOUT));
+                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.GatewayOffline, obj, NOTIFICATION_TIMEOUT));
                 // The offline notification goes out first; this thread then pauses 5 s before
                 // Disconnect posts its login-required notification.
                 Thread.Sleep(5 * 1000);
@@ -192,7 +193,7 @@ namespace EndpointClientTray
             {
                 _lastMessage = obj;
                 SendMessage(obj);
-                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(Properties.Resources.Company, ApplicationNotificationType.Printing, obj, NOTIFICATION_TIMEOUT));
+                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.Printing, obj, NOTIFICATION_TIMEOUT));
             }
         }
 
@@ -268,12 +269,12 @@ namespace EndpointClientTray
 
             if (success)
             {
-                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(Properties.Resources.Company, ApplicationNotificationType.Connected, Properties.Resources.NotifyConnected, NOTIFICATION_TIMEOUT));
-                _systemTrayIcon.SendStatus(Properties.Resources.NotifyConnectedStatus);
+                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.Connected, AppResources.NotifyConnected, NOTIFICATION_TIMEOUT));
+                _systemTrayIcon.SendStatus(AppResources.NotifyConnectedStatus);
                 // Items[0] is the sign-in entry created first in CreateContextMenuStrip. It is
                 // retitled and its handler swapped to Disconnect; Disconnect swaps it back.
                 ToolStripMenuItem item = (ToolStripMenuItem)_systemTrayIcon.ContextMenuStrip.Items[0];
-                item.Text = Properties.Resources.ContextMenuDisconnect;
+                item.Text = AppResources.ContextMenuDisconnect;
                 item.Click -= LoginItem_Click;
                 item.Click += DisconnectItem_Click;
             }
@@ -291,8 +292,8 @@ namespace EndpointClientTray
                     // Clicking the auto-login notification before the timer fires cancels the
                     // automatic sign-in.
                     _abortAutoLogin = true;
-                    _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(Properties.Resources.Company, ApplicationNotificationType.Login, Properties.Resources.NotifyLoginRequired, NOTIFICATION_TIMEOUT));
-                    _systemTrayIcon.SendStatus(Properties.Resources.NotifyLoginRequiredStatus);
+                    _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.Login, AppResources.NotifyLoginRequired, NOTIFICATION_TIMEOUT));
+                    _systemTrayIcon.SendStatus(AppResources.NotifyLoginRequiredStatus);
                     break;
                 case ApplicationNotificationType.Login:
                     ShowLogin();
@@ -314,29 +315,29 @@ namespace EndpointClientTray
         private ContextMenuStrip CreateContextMenuStrip()
         {
             ContextMenuStrip contextMenuStrip = new ContextMenuStrip();
-            contextMenuStrip.Items.Add(Properties.Resources.ContextMenuLogin).Click += LoginItem_Click;
+            contextMenuStrip.Items.Add(AppResources.ContextMenuLogin).Click += LoginItem_Click;
             contextMenuStrip.Items.Add(new ToolStripSeparator());
             // Settings
             if(_registryTCPSettings.ProgramMode == RegistryTCPSettings.eProgramMode.Both)
             {
-                ToolStripMenuItem settingsMenuItem = new ToolStripMenuItem(Properties.Resources.ContextMenuSettings);
-                settingsMenuItem.DropDownItems.Add(Properties.Resources.ContextMenuEndpoint).Click += SettingsItemEndpoint_Click;
-                settingsMenuItem.DropDownItems.Add(Properties.Resources.ContextMenuScanning).Click += SettingsItemScanning_Click;
+                ToolStripMenuItem settingsMenuItem = new ToolStripMenuItem(AppResources.ContextMenuSettings);
+                settingsMenuItem.DropDownItems.Add(AppResources.ContextMenuEndpoint).Click += SettingsItemEndpoint_Click;
+                settingsMenuItem.DropDownItems.Add(AppResources.ContextMenuScanning).Click += SettingsItemScanning_Click;
                 contextMenuStrip.Items.Add(settingsMenuItem);
             }
             else if(_registryTCPSettings.ProgramMode == RegistryTCPSettings.eProgramMode.Endpoint)
             {
-                contextMenuStrip.Items.Add(Properties.Resources.ContextMenuSettings).Click += SettingsItemEndpoint_Click;
+                contextMenuStrip.Items.Add(AppResources.ContextMenuSettings).Click += SettingsItemEndpoint_Click;
             }
             else if(_registryTCPSettings.ProgramMode == RegistryTCPSettings.eProgramMode.Scanning)
             {
-                contextMenuStrip.Items.Add(Properties.Resources.ContextMenuSettings).Click += SettingsItemScanning_Click;
+                contextMenuStrip.Items.Add(AppResources.ContextMenuSettings).Click += SettingsItemScanning_Click;
             }
             // About
-            contextMenuStrip.Items.Add(Properties.Resources.ContextMenuAbout).Click += AboutItem_Click;
+            contextMenuStrip.Items.Add(AppResources.ContextMenuAbout).Click += AboutItem_Click;
             contextMenuStrip.Items.Add(new ToolStripSeparator());
             // Exit
-            contextMenuStrip.Items.Add(Properties.Resources.ContextMenuExit).Click += ExitItem_Click;
+            contextMenuStrip.Items.Add(AppResources.ContextMenuExit).Click += ExitItem_Click;
 
             return contextMenuStrip;
         }
@@ -361,11 +362,11 @@ namespace EndpointClientTray
             // in, ready for another Connect.
             EndpointDLL.Shutdown(_registryTCPSettings.ProgramMode);
 
-            _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(Properties.Resources.Company, ApplicationNotificationType.Login, Properties.Resources.NotifyLoginRequired, NOTIFICATION_TIMEOUT));
-            _systemTrayIcon.SendStatus(Properties.Resources.NotifyDisconnectedStatus);
-            _systemTrayIcon.SendStatus(Properties.Resources.NotifyLoginRequiredStatus);
+            _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.Login, AppResources.NotifyLoginRequired, NOTIFICATION_TIMEOUT));
+            _systemTrayIcon.SendStatus(AppResources.NotifyDisconnectedStatus);
+            _systemTrayIcon.SendStatus(AppResources.NotifyLoginRequiredStatus);
             ToolStripMenuItem item = (ToolStripMenuItem)_systemTrayIcon.ContextMenuStrip.Items[0];
-            item.Text = Properties.Resources.ContextMenuLogin;
+            item.Text = AppResources.ContextMenuLogin;
             item.Click -= DisconnectItem_Click;
             item.Click += LoginItem_Click;
 
@@ -429,8 +430,8 @@ namespace EndpointClientTray
             }
             else
             {
-                string text = Properties.Resources.UnableToLocate + proc.StartInfo.FileName;
-                MessageBox.Show(text, Properties.Resources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
+                string text = AppResources.UnableToLocate + proc.StartInfo.FileName;
+                MessageBox.Show(text, AppResources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 

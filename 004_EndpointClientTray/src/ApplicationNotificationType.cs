@@ -9,6 +9,7 @@ namespace EndpointClientTray
         AutoLogin,
         Login,
         Connected,
-        Printing
+        Printing,
+        GatewayOffline
     }
 }

@@ -1,4 +1,3 @@
-using Microsoft.Practices.EnterpriseLibrary.Logging;
 using System;
 using System.Security;
 using System.Text;
@@ -19,7 +18,8 @@ namespace Beldemex.Library
         public static SecureString DecryptPassword(byte[] acPasswordData)
         {
             var ssPassword = new SecureString();
-            if (acPasswordData == null || acPasswordData.Length == 0)
+            // EncryptPassword stores an empty password as a buffer of zeros, left unencrypted.
+            if (acPasswordData == null || Array.TrueForAll(acPasswordData, b => b == 0))
             {
                 return ssPassword;
             }
@@ -57,7 +57,8 @@ namespace Beldemex.Library
                     acBuffer[j + 3] = tmp1;
                     j += NUM_DWORD_BYTES;
                 }
-                Array.ForEach(Encoding.Unicode.GetChars(acBuffer), c => ssPassword.AppendChar(c));
+                // The buffer holds the password, its terminator and padding to whole dwords.
+                Array.ForEach(Encoding.Unicode.GetString(acBuffer).TrimEnd('\0').ToCharArray(), c => ssPassword.AppendChar(c));
             }
             catch (Exception)
             {

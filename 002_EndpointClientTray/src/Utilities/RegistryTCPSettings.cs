@@ -20,7 +20,11 @@ namespace EndpointClientTray.Utilities
             Invalid,
             Endpoint,
             Scanning,
-            Both
+            Both,
+            /// <summary>
+            /// Neither product is installed; the tray does not start.
+            /// </summary>
+            None
         }
 
         private string _installPath;

@@ -13,8 +13,6 @@ namespace EndpointClientTray.Views
         public AboutWindow(RegistryTCPSettings registryTCPSettings)
         {
             InitializeComponent();
-            // Bindings in the XAML resolve against this window's own properties.
-            DataContext = this;
 
             BeldemexHyperLinksViewModel = new BeldemexHyperLinksViewModel();
             // The version is read from the Scanning Client key only in Scanning mode. Endpoint and
@@ -26,6 +24,9 @@ namespace EndpointClientTray.Views
             }
             string regVersion = @"Version";
             VersionViewModel = new VersionViewModel(regKey, regVersion);
+            // Bindings in the XAML resolve against this window's own properties, which are set
+            // by now.
+            DataContext = this;
 
             ProgramMode.Text = "ScrewDrivers ";
             if(registryTCPSettings.ProgramMode == RegistryTCPSettings.eProgramMode.Both)

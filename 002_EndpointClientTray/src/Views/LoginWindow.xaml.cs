@@ -72,7 +72,7 @@ namespace EndpointClientTray.Views
             // re-enabled afterwards.
             BtnConnect.IsEnabled = false;
 
-            if (await ((App)Current).Connect(RegistryTCPSettings))
+            if (await ((App)Application.Current).Connect(RegistryTCPSettings))
             {
                 // Saves only when credentials are remembered and changed, and only after a
                 // successful connection.

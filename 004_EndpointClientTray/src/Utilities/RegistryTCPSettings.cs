@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Microsoft.Win32;
-using tlibOpenSSLWrapper;
 using Beldemex.Library;
 using Beldemex.Library.DataAccess;
 using Beldemex.Library.RegistryAccess;

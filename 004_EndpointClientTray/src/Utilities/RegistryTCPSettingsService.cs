@@ -2,7 +2,8 @@ using System;
 using System.Threading.Tasks;
 using System.Windows;
 using Microsoft.Win32;
-using tlibOpenSSLWrapper;
+using System.Net;
+using Beldemex.Library;
 using Beldemex.Library.DataAccess;
 using Beldemex.Library.RegistryAccess;
 
@@ -15,7 +16,7 @@ namespace EndpointClientTray.Utilities
     /// are stored as ints (nonzero means true), and the password is stored as an encrypted byte
     /// array.
     /// </summary>
-    public class RegistryTCPSettingsService : IDataProvider<RegistryTCPSettings>, IDataSource<RegistryTCPSettings>
+    public partial class RegistryTCPSettingsService : IDataProvider<RegistryTCPSettings>, IDataSource<RegistryTCPSettings>
     {
         /// <summary>
         /// Auto-login defaults to off (zero); remembered credentials and job messages default to
@@ -71,11 +72,12 @@ namespace EndpointClientTray.Utilities
                     settings.UserName = await Utilities.GetValueAsync<string>(key, REG_VALUE_TCP_USER_NAME, REG_DEFAULT_TCP_STRING);
 
                     var passwordArray = await Utilities.GetValueAsync<byte[]>(key, REG_VALUE_TCP_USER_PASSWORD, REG_DEFAULT_PASSWORD_ARRAY);
-                    settings.UserPassword = Encrypt.DecryptPassword(passwordArray);
+                    settings.UserPassword = new NetworkCredential(string.Empty, EncryptDecrypt.DecryptPassword(passwordArray)).Password;
                     // Keeps UserPassword non-null so that ConnectBtnEnabled can read its Length.
                     if(settings.UserPassword == null) { settings.UserPassword = ""; }
 
                     settings.JobMessages = (await Utilities.GetValueAsync<int>(key, REG_VALUE_TCP_JOB_MESSAGES, REG_DEFAULT_TCP_JOB_MESSAGES)) == default(int) ? false : true;
+                    LoadProgramModes(key, settings);
                     // Must run last. Incomplete settings stay dirty so the UI prompts for review;
                     // complete ones load clean.
                     settings.IsDirty = !settings.ConnectBtnEnabled;
@@ -84,6 +86,13 @@ namespace EndpointClientTray.Utilities
 
             return settings;
         }
+
+        /// <summary>
+        /// Program modes exist only in the later tray, whose build implements these two; here
+        /// they compile to nothing.
+        /// </summary>
+        partial void LoadProgramModes(RegistryKey key, RegistryTCPSettings settings);
+        partial void SaveProgramMode(RegistryKey key, RegistryTCPSettings settings);
 
         /// <summary>
         /// Returns false only when the TCP key cannot be opened. IsDirty is not cleared here.
@@ -105,9 +114,10 @@ namespace EndpointClientTray.Utilities
                     await Utilities.SetValueAsync(key, REG_VALUE_TCP_USER_DOMAIN, settings.UserDomain);
                     await Utilities.SetValueAsync(key, REG_VALUE_TCP_USER_NAME, settings.UserName);
                     // Stored encrypted; Load reverses this with DecryptPassword.
-                    var array = Encrypt.EncryptPassword(settings.UserPassword);
+                    var array = EncryptDecrypt.EncryptPassword(settings.UserPassword);
                     await Utilities.SetValueAsync(key, REG_VALUE_TCP_USER_PASSWORD, array);
                     await Utilities.SetValueAsync(key, REG_VALUE_TCP_JOB_MESSAGES, settings.JobMessages ? 1 : 0);
+                    SaveProgramMode(key, settings);
 
                     success = true;
 

@@ -1,0 +1,87 @@
+using System;
+using System.IO;
+using System.IO.Pipes;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace Beldemex.Library.NamedPipes
+{
+    /// <summary>
+    /// Owns the server end of a named pipe. Each client connection carries one text message
+    /// (UTF-16, as the native senders write it), handed to ReceiveString when the client closes
+    /// its end. A new end is listening before a message is read, so the next client never finds
+    /// the pipe missing.
+    /// </summary>
+    public class NamedPipeManager
+    {
+        private readonly string _pipeName;
+        private volatile bool _stopping;
+        private Task _server;
+
+        public event Action<string> ReceiveString;
+
+        public NamedPipeManager(string pipeName)
+        {
+            _pipeName = pipeName;
+        }
+
+        public void StartServer()
+        {
+            _stopping = false;
+            _server = Task.Run(() => Serve());
+        }
+
+        /// <summary>
+        /// Wakes the waiting server with an empty connection of its own and waits for it to end,
+        /// so no message is raised after this returns.
+        /// </summary>
+        public void StopServer()
+        {
+            if (_server == null)
+            {
+                return;
+            }
+            _stopping = true;
+            using (var client = new NamedPipeClientStream(".", _pipeName, PipeDirection.Out))
+            {
+                client.Connect();
+            }
+            _server.Wait();
+            _server = null;
+        }
+
+        private void Serve()
+        {
+            NamedPipeServerStream pipe = CreatePipe();
+            try
+            {
+                while (true)
+                {
+                    pipe.WaitForConnection();
+                    using (NamedPipeServerStream connected = pipe)
+                    {
+                        pipe = CreatePipe();
+                        using (var message = new MemoryStream())
+                        {
+                            connected.CopyTo(message);
+                            if (_stopping)
+                            {
+                                return;
+                            }
+                            ReceiveString?.Invoke(Encoding.Unicode.GetString(message.ToArray()).TrimEnd('\0'));
+                        }
+                    }
+                }
+            }
+            finally
+            {
+                pipe.Dispose();
+            }
+        }
+
+        private NamedPipeServerStream CreatePipe()
+        {
+            return new NamedPipeServerStream(_pipeName, PipeDirection.In, NamedPipeServerStream.MaxAllowedServerInstances);
+        }
+    }
+}
