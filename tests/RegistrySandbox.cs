@@ -1,11 +1,14 @@
 using System;
 using System.IO;
+using System.Reflection;
 
 namespace Beldemex.Tests
 {
     /// <summary>
-    /// Points Mono's registry (machine and user hives) at a fresh temporary folder before any test
-    /// touches it, so no test reads or writes the machine's own store.
+    /// Points Mono's registry, machine and user hives, at a fresh temporary folder before any test
+    /// touches it, so no test reads or writes the machine's own store. The machine hive follows
+    /// MONO_REGISTRY_PATH; the user hive lives under HOME, which Mono reads only when it starts,
+    /// so its cached path is set here instead.
     /// </summary>
     public static class RegistrySandbox
     {
@@ -15,6 +18,12 @@ namespace Beldemex.Tests
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", folder);
             Environment.SetEnvironmentVariable("HOME", folder);
+            FieldInfo userStore = typeof(object).Assembly.GetType("Microsoft.Win32.KeyHandler")?.GetField("user_store", BindingFlags.NonPublic | BindingFlags.Static);
+            if (userStore == null)
+            {
+                throw new PlatformNotSupportedException("The registry tests run under Mono only.");
+            }
+            userStore.SetValue(null, Path.Combine(folder, ".mono", "registry"));
         }
 
         public static void Use()
