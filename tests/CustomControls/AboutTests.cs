@@ -1,4 +1,3 @@
-using System.Diagnostics;
 using Custom_Controls.About;
 using Microsoft.Win32;
 using Xunit;
@@ -23,11 +22,7 @@ namespace Beldemex.Tests.CustomControls
 
             Assert.Equal("6.1.2.345", new VersionViewModel(@"SOFTWARE\Beldemex\ScrewDrivers\Version Test", "Build").SuiteVersion);
             Assert.Equal(string.Empty, new VersionViewModel(@"SOFTWARE\Beldemex\ScrewDrivers\Missing", "Version").SuiteVersion);
-            // The getter reads AssemblyCopyrightAttribute; Mono cannot call it, since it builds every
-            // attribute of the assembly, WPF's ThemeInfo among them. The compiler copies the same
-            // attribute into the file's version resource, which is read here instead.
-            string assembly = typeof(VersionViewModel).Assembly.Location;
-            Assert.Equal("Copyright © Beldemex", FileVersionInfo.GetVersionInfo(assembly).LegalCopyright);
+            Assert.Equal("Copyright © Beldemex", new VersionViewModel("x", "y").AssemblyCopyright);
         }
     }
 }

@@ -8,7 +8,7 @@ namespace ScannerWrapper
     /// 
     /// This wrapper implements the Dispose pattern to ensure proper cleanup of native C++ resources.
     /// </summary>
-    public class ScannerInfoWrapper : IDisposable
+    public partial class ScannerInfoWrapper : IDisposable
     {
         /// <summary>
         /// Wrapper that handles conversion and marshaling between C# and C++.

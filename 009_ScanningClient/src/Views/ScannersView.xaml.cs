@@ -1,7 +1,9 @@
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 
+using ScanningClient.Models;
 using ScanningClient.ViewModels;
 using Beldemex.Library.RegistryAccess.Scanning;
 using Beldemex.Library.WPF.Utilities;
@@ -11,6 +13,7 @@ namespace ScanningClient.Views
     public partial class ScannersView : UserControl
     {
         readonly ListViewCheckBoxUtility _checkBoxUtility;
+        readonly ScannerFilter _filter = new ScannerFilter();
 
         public ScannersView()
         {
@@ -27,6 +30,14 @@ namespace ScanningClient.Views
             {
                 (DataContext as ScannersViewModel).TestScannersCommandAsync.ExecuteAsync(lvScanners.SelectedItems.OfType<ClientScanner>());
             }
+        }
+
+        /// <summary>
+        /// Shows only the scanners whose name, friendly name or type holds the filter text.
+        /// </summary>
+        void TbFilter_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            CollectionViewSource.GetDefaultView(lvScanners.ItemsSource).Filter = scanner => _filter.FilterScanners(scanner, tbFilter.Text);
         }
     }
 }

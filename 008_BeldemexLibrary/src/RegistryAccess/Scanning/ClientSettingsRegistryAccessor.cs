@@ -82,7 +82,7 @@ namespace Beldemex.Library.RegistryAccess.Scanning
             {
                 // Load goes through the same create call as Save, so a missing key is created
                 // rather than reported. A null key makes Load return null instead of defaults.
-                key = await Utilities.CreateSubKeyAsync(Utilities.SCANNING_CLIENT_KEY, _isAdmin, !_isAdmin);
+                key = await Utilities.CreateSubKeyAsync(Definitions.REG_KEY_SCAN_CLIENT_ROOT, _isAdmin, !_isAdmin);
 
                 if (key != null)
                 {
@@ -141,7 +141,7 @@ namespace Beldemex.Library.RegistryAccess.Scanning
             RegistryKey key = null;
             try
             {
-                key = await Utilities.CreateSubKeyAsync(Utilities.SCANNING_CLIENT_KEY, _isAdmin, !_isAdmin);
+                key = await Utilities.CreateSubKeyAsync(Definitions.REG_KEY_SCAN_CLIENT_ROOT, _isAdmin, !_isAdmin);
 
                 if (key != null)
                 {
@@ -167,9 +167,9 @@ namespace Beldemex.Library.RegistryAccess.Scanning
         /// </summary>
         public async Task<bool> Save(ScanningClientSettings settings)
         {
-            var isSuccess = await Save(Utilities.SCANNING_CLIENT_KEY, settings);
+            var isSuccess = await Save(Definitions.REG_KEY_SCAN_CLIENT_ROOT, settings);
             if (isSuccess)
-                isSuccess = await Save(Utilities.SCANNING_CLIENT_32BIT_KEY, settings);
+                isSuccess = await Save(Definitions.REG_KEY_WOW64_SCAN_CLIENT_ROOT, settings);
             return isSuccess;
         }
 

@@ -14,7 +14,7 @@ namespace Beldemex.Library.RegistryAccess.Scanning
     /// </summary>
     public class PluginsRegistryAccessor : IDataSource<IEnumerable<ScrewDriverFile>>
     {
-        public const string REG_KEY_SCAN_PLUGINS_ROOT = Utilities.SCANNING_CLIENT_KEY + "\\Plugins";
+        public const string REG_KEY_SCAN_PLUGINS_ROOT = Definitions.REG_KEY_SCAN_CLIENT_ROOT + "\\Plugins";
         /// <summary>
         /// Registered plugins are resolved against this shared data folder, not against the install
         /// path.

@@ -8,6 +8,10 @@ namespace Beldemex.Library.RegistryAccess.Scanning
         Twain=0,
         Wia=1,
         Cam=2,
-        Rpos =3
+        Rpos =3,
+        /// <summary>
+        /// A scanner kept in a repository rather than attached here; it cannot be tested.
+        /// </summary>
+        RepositoryScan = 4
     }
 }
