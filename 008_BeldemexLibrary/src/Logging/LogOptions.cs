@@ -11,7 +11,7 @@ namespace Beldemex.Library.Logging
     /// at once by SetModeAsync; the other options are written by SaveOptionsAsync and mark the log
     /// dirty until then.
     /// </summary>
-    public class LogOptions : ObservableObject, IRegistryAccessor
+    public class LogOptions : DirtyObservableObject, IRegistryAccessor
     {
         private const string REG_VALUE_MODE = "Mode";
         private const string REG_VALUE_FILE = "File";
@@ -39,53 +39,46 @@ namespace Beldemex.Library.Logging
             set { _mode = value; OnPropertyChanged(); }
         }
 
-        private bool _isDirty;
-        public bool IsDirty
-        {
-            get { return _isDirty; }
-            set { _isDirty = value; OnPropertyChanged(); }
-        }
-
         private string _file = string.Empty;
         public string File
         {
             get { return _file; }
-            set { SetOption(ref _file, value); }
+            set { Set(ref _file, value); }
         }
 
         private LogLevel _level = LogLevel.Warning;
         public LogLevel Level
         {
             get { return _level; }
-            set { SetOption(ref _level, value); }
+            set { Set(ref _level, value); }
         }
 
         private int _maxFileSize;
         public int MaxFileSize
         {
             get { return _maxFileSize; }
-            set { SetOption(ref _maxFileSize, value); }
+            set { Set(ref _maxFileSize, value); }
         }
 
         private int _expireMinutes;
         public int ExpireMinutes
         {
             get { return _expireMinutes; }
-            set { SetOption(ref _expireMinutes, value); }
+            set { Set(ref _expireMinutes, value); }
         }
 
         private int _cleanMinutes;
         public int CleanMinutes
         {
             get { return _cleanMinutes; }
-            set { SetOption(ref _cleanMinutes, value); }
+            set { Set(ref _cleanMinutes, value); }
         }
 
         private int _refreshMS;
         public int RefreshMS
         {
             get { return _refreshMS; }
-            set { SetOption(ref _refreshMS, value); }
+            set { Set(ref _refreshMS, value); }
         }
 
         private string RegistryKeyPath
@@ -134,13 +127,6 @@ namespace Beldemex.Library.Logging
         {
             Mode = mode;
             return await WithKeyAsync(key => key.SetValueAsync(REG_VALUE_MODE, mode ? 1 : 0));
-        }
-
-        private void SetOption<T>(ref T field, T value, [System.Runtime.CompilerServices.CallerMemberName] string propertyName = "")
-        {
-            field = value;
-            IsDirty = true;
-            OnPropertyChanged(propertyName);
         }
 
         private async Task<bool> WithKeyAsync(Func<RegistryKey, Task> action)

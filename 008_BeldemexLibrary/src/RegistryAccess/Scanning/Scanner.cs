@@ -1,12 +1,10 @@
-using System.Runtime.CompilerServices;
-
 namespace Beldemex.Library.RegistryAccess.Scanning
 {
     /// <summary>
     /// The values every stored scanner has. Each edit marks the scanner dirty and is announced,
-    /// so a list holding it sees the change; IsDirty itself is not announced.
+    /// so a list holding it sees the change.
     /// </summary>
-    public class Scanner : ObservableObject
+    public class Scanner : DirtyObservableObject
     {
         private int _clientScannerId;
         public int ClientScannerId
@@ -34,15 +32,6 @@ namespace Beldemex.Library.RegistryAccess.Scanning
         {
             get { return _scannerCapabilities; }
             set { Set(ref _scannerCapabilities, value); }
-        }
-
-        public bool IsDirty { get; set; }
-
-        protected void Set<T>(ref T field, T value, [CallerMemberName] string propertyName = "")
-        {
-            field = value;
-            IsDirty = true;
-            OnPropertyChanged(propertyName);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 
 namespace Beldemex.Library.RegistryAccess.Scanning
 {
@@ -8,7 +7,7 @@ namespace Beldemex.Library.RegistryAccess.Scanning
     /// notification. The camera's minimum resolution is a preset (CameraMinimumResolution) or,
     /// when IsCustomMinimumResolution, the width and height as entered.
     /// </summary>
-    public class ScanningClientSettings : ObservableObject
+    public class ScanningClientSettings : DirtyObservableObject
     {
         private const string RESOLUTION_PREFIX = "Resolution";
 
@@ -72,13 +71,6 @@ namespace Beldemex.Library.RegistryAccess.Scanning
         private bool _useTwainDataSourceManager;
         public bool UseTwainDataSourceManager { get { return _useTwainDataSourceManager; } set { Set(ref _useTwainDataSourceManager, value); } }
 
-        private bool _isDirty;
-        public bool IsDirty
-        {
-            get { return _isDirty; }
-            set { _isDirty = value; OnPropertyChanged(); }
-        }
-
         /// <summary>
         /// Picks the preset whose dimensions equal the stored width and height; false when none
         /// does, which leaves the preset as it was.
@@ -123,13 +115,6 @@ namespace Beldemex.Library.RegistryAccess.Scanning
                     string[] size = resolution.ToString().Substring(RESOLUTION_PREFIX.Length).Split('x');
                     return Tuple.Create(uint.Parse(size[0]), uint.Parse(size[1]));
             }
-        }
-
-        private void Set<T>(ref T field, T value, [CallerMemberName] string propertyName = "")
-        {
-            field = value;
-            IsDirty = true;
-            OnPropertyChanged(propertyName);
         }
     }
 }
