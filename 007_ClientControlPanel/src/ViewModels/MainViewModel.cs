@@ -28,7 +28,7 @@ namespace Client_Control_Panel.ViewModels
         /// <summary>
         /// Built once per MainViewModel and shared by every About page created afterwards.
         /// </summary>
-        private readonly ICitrixPluginRegister _citrixPluginRegister = new ScrewDriversCitrixPluginRegister(REGISTER_EXECUTABLE_NAME, ICA_PLUGIN_FOLDER_FILE, Utilities.SDInstallPath());
+        private readonly ICitrixPluginRegister _citrixPluginRegister = new ScrewDriversCitrixPluginRegister(REGISTER_EXECUTABLE_NAME, ICA_PLUGIN_FOLDER_FILE, Beldemex.Library.RegistryAccess.Utilities.SDInstallPath());
 
         #endregion
 

@@ -1,11 +1,6 @@
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
-using Client_Control_Panel.Models.Printers;
-using Custom_Controls.Printers;
-using Custom_Controls.Printers.Conversions;
-using Custom_Controls.Printers.GlobalSettings;
-using Custom_Controls.Printers.PrinterSettings;
 using Beldemex.Library;
 
 namespace Client_Control_Panel.Views
