@@ -4,6 +4,18 @@ using System.Linq;
 
 namespace Beldemex.Library
 {
+	/// <summary>
+	/// The kind of one relative distinguished name: common name, organizational unit or domain
+	/// component.
+	/// </summary>
+	public enum ERDNType
+	{
+		eUNKNOWN,
+		eCN,
+		eOU,
+		eDC
+	}
+
 	public class SLevel
 	{
 		public SLevel()
