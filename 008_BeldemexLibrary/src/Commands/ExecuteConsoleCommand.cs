@@ -1,30 +1,14 @@
 using System;
-using System.Windows.Input;
 
 namespace Beldemex.Library.Commands
 {
     /// <summary>
-    /// Runs an action with the command parameter; it can always execute.
+    /// Runs an action with the command parameter as it comes; it can always execute.
     /// </summary>
-    public class ExecuteConsoleCommand : ICommand
+    public class ExecuteConsoleCommand : ExecuteTemplatedConsoleCommand<object>
     {
-        private readonly Action<object> _execute;
-
-        public ExecuteConsoleCommand(Action<object> execute)
+        public ExecuteConsoleCommand(Action<object> execute) : base(execute)
         {
-            _execute = execute;
-        }
-
-        public event EventHandler CanExecuteChanged { add { } remove { } }
-
-        public bool CanExecute(object parameter)
-        {
-            return true;
-        }
-
-        public void Execute(object parameter)
-        {
-            _execute(parameter);
         }
     }
 }

@@ -7,30 +7,10 @@ namespace Beldemex.Library.Commands
     /// Runs an asynchronous function that takes no parameter; Execute starts it without waiting,
     /// ExecuteAsync lets the caller await it.
     /// </summary>
-    public class ExecuteConsoleCommandAsync<TResult> : IAsyncCommand
+    public class ExecuteConsoleCommandAsync<TResult> : ExecuteTemplatedConsoleCommandAsync<object, TResult>
     {
-        private readonly Func<Task<TResult>> _execute;
-
-        public ExecuteConsoleCommandAsync(Func<Task<TResult>> execute)
+        public ExecuteConsoleCommandAsync(Func<Task<TResult>> execute) : base(parameter => execute())
         {
-            _execute = execute;
-        }
-
-        public event EventHandler CanExecuteChanged { add { } remove { } }
-
-        public bool CanExecute(object parameter)
-        {
-            return true;
-        }
-
-        public async void Execute(object parameter)
-        {
-            await ExecuteAsync(parameter);
-        }
-
-        public Task ExecuteAsync(object parameter)
-        {
-            return _execute();
         }
     }
 }

@@ -1,6 +1,4 @@
-using System;
 using System.Threading.Tasks;
-using Microsoft.Win32;
 using Beldemex.Library.RegistryAccess;
 
 namespace Beldemex.Library.Logging
@@ -25,45 +23,16 @@ namespace Beldemex.Library.Logging
         /// </summary>
         public async Task<bool> ReadOptionsAsync()
         {
-            RegistryKey key = null;
-            try
-            {
-                key = await Utilities.CreateSubKeyAsync(REG_KEY_LOGGING, true, false);
-                string fallback = System.IO.Path.Combine(Utilities.ProgramDataBeldemexPath(), "Logs");
-                DefaultLogDirectory = key == null ? fallback : await key.GetValueAsync<string>(REG_VALUE_DEFAULT_LOG_DIRECTORY, fallback);
-                return key != null;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-            finally
-            {
-                key?.Close();
-            }
+            string fallback = System.IO.Path.Combine(Utilities.ProgramDataBeldemexPath(), "Logs");
+            DefaultLogDirectory = fallback;
+            return await Utilities.UseSubKeyAsync(REG_KEY_LOGGING, true, false, async key =>
+                DefaultLogDirectory = await key.GetValueAsync<string>(REG_VALUE_DEFAULT_LOG_DIRECTORY, fallback));
         }
 
         public async Task<bool> SaveOptionsAsync()
         {
-            RegistryKey key = null;
-            try
-            {
-                key = await Utilities.CreateSubKeyAsync(REG_KEY_LOGGING, true, false);
-                if (key == null)
-                {
-                    return false;
-                }
-                await key.SetValueAsync(REG_VALUE_DEFAULT_LOG_DIRECTORY, DefaultLogDirectory);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-            finally
-            {
-                key?.Close();
-            }
+            return await Utilities.UseSubKeyAsync(REG_KEY_LOGGING, true, false, key =>
+                key.SetValueAsync(REG_VALUE_DEFAULT_LOG_DIRECTORY, DefaultLogDirectory));
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
-using Microsoft.Win32;
 using Beldemex.Library.RegistryAccess;
 
 namespace Beldemex.Library.Logging
@@ -91,7 +90,7 @@ namespace Beldemex.Library.Logging
         /// </summary>
         public async Task<bool> ReadOptionsAsync()
         {
-            return await WithKeyAsync(async key =>
+            return await Utilities.UseSubKeyAsync(RegistryKeyPath, true, false, async key =>
             {
                 string defaultFile = Path.Combine(_defaults.DefaultLogDirectory, Name + LOG_FILE_EXTENSION);
                 Mode = await key.GetValueAsync<int>(REG_VALUE_MODE, 0) != 0;
@@ -107,7 +106,7 @@ namespace Beldemex.Library.Logging
 
         public async Task<bool> SaveOptionsAsync()
         {
-            return await WithKeyAsync(async key =>
+            return await Utilities.UseSubKeyAsync(RegistryKeyPath, true, false, async key =>
             {
                 await key.SetValueAsync(REG_VALUE_MODE, Mode ? 1 : 0);
                 await key.SetValueAsync(REG_VALUE_FILE, File);
@@ -126,30 +125,7 @@ namespace Beldemex.Library.Logging
         public async Task<bool> SetModeAsync(bool mode)
         {
             Mode = mode;
-            return await WithKeyAsync(key => key.SetValueAsync(REG_VALUE_MODE, mode ? 1 : 0));
-        }
-
-        private async Task<bool> WithKeyAsync(Func<RegistryKey, Task> action)
-        {
-            RegistryKey key = null;
-            try
-            {
-                key = await Utilities.CreateSubKeyAsync(RegistryKeyPath, true, false);
-                if (key == null)
-                {
-                    return false;
-                }
-                await action(key);
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-            finally
-            {
-                key?.Close();
-            }
+            return await Utilities.UseSubKeyAsync(RegistryKeyPath, true, false, key => key.SetValueAsync(REG_VALUE_MODE, mode ? 1 : 0));
         }
     }
 }

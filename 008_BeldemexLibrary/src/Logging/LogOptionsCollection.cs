@@ -1,8 +1,6 @@
-using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
-using Microsoft.Win32;
 using Beldemex.Library.RegistryAccess;
 
 namespace Beldemex.Library.Logging
@@ -27,15 +25,9 @@ namespace Beldemex.Library.Logging
         /// </summary>
         public async Task<bool> ReadOptionsAsync()
         {
-            RegistryKey key = null;
-            try
+            bool success = true;
+            bool opened = await Utilities.UseSubKeyAsync(Definitions.REG_KEY_WOW64_SL_LOGS, true, false, async key =>
             {
-                key = await Utilities.CreateSubKeyAsync(Definitions.REG_KEY_WOW64_SL_LOGS, true, false);
-                if (key == null)
-                {
-                    return false;
-                }
-                bool success = true;
                 foreach (string name in key.GetSubKeyNames())
                 {
                     LogOptions log = Logs.FirstOrDefault(x => x.Name == name);
@@ -46,16 +38,8 @@ namespace Beldemex.Library.Logging
                     }
                     success &= await log.ReadOptionsAsync();
                 }
-                return success;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-            finally
-            {
-                key?.Close();
-            }
+            });
+            return opened && success;
         }
 
         /// <summary>

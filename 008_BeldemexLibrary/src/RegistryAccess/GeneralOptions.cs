@@ -1,6 +1,4 @@
-using System;
 using System.Threading.Tasks;
-using Microsoft.Win32;
 
 namespace Beldemex.Library.RegistryAccess
 {
@@ -56,58 +54,28 @@ namespace Beldemex.Library.RegistryAccess
 
         public async Task<bool> ReadOptionsAsync()
         {
-            RegistryKey key = null;
-            try
+            return await Utilities.UseSubKeyAsync(Definitions.REG_KEY_SP_SD_CLIENT, true, true, async key =>
             {
-                key = await Utilities.CreateSubKeyAsync(Definitions.REG_KEY_SP_SD_CLIENT, true, true);
-                if (key == null)
-                {
-                    return false;
-                }
                 DefaultPrinter = await key.GetValueAsync<string>(Definitions.REG_OPTION_GENERAL_DEFAULT_PRINTER, string.Empty);
                 SerializeJobs = await key.GetValueAsync<int>(Definitions.REG_OPTION_GENERAL_SERIALIZE_JOBS, 0) != 0;
                 Spoofing = await key.GetValueAsync<int>(Definitions.REG_OPTION_GENERAL_SPOOFING, 0) != 0;
                 Notify = await key.GetValueAsync<int>(Definitions.REG_OPTION_GENERAL_NOTIFY, 0);
                 CacheMethod = await key.GetValueAsync<int>(Definitions.REG_OPTION_GENERAL_CACHE_METHOD, Definitions.REG_CACHE_METHOD_REGISTRY);
                 IsDirty = false;
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-            finally
-            {
-                key?.Close();
-            }
+            });
         }
 
         public async Task<bool> SaveOptionsAsync()
         {
-            RegistryKey key = null;
-            try
+            return await Utilities.UseSubKeyAsync(Definitions.REG_KEY_SP_SD_CLIENT, true, true, async key =>
             {
-                key = await Utilities.CreateSubKeyAsync(Definitions.REG_KEY_SP_SD_CLIENT, true, true);
-                if (key == null)
-                {
-                    return false;
-                }
                 await key.SetValueAsync(Definitions.REG_OPTION_GENERAL_DEFAULT_PRINTER, DefaultPrinter);
                 await key.SetValueAsync(Definitions.REG_OPTION_GENERAL_SERIALIZE_JOBS, SerializeJobs ? 1 : 0);
                 await key.SetValueAsync(Definitions.REG_OPTION_GENERAL_SPOOFING, Spoofing ? 1 : 0);
                 await key.SetValueAsync(Definitions.REG_OPTION_GENERAL_NOTIFY, Notify);
                 await key.SetValueAsync(Definitions.REG_OPTION_GENERAL_CACHE_METHOD, CacheMethod);
                 IsDirty = false;
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-            finally
-            {
-                key?.Close();
-            }
+            });
         }
 
         private void SetNotify(int kind, bool on)

@@ -1,4 +1,3 @@
-using System;
 using System.Threading.Tasks;
 using Microsoft.Win32;
 
@@ -69,14 +68,8 @@ namespace Beldemex.Library.RegistryAccess
 
         public async Task<bool> ReadOptionsAsync()
         {
-            RegistryKey key = null;
-            try
+            return await Utilities.UseSubKeyAsync(KeyPath, true, true, async key =>
             {
-                key = await Utilities.CreateSubKeyAsync(KeyPath, true, true);
-                if (key == null)
-                {
-                    return false;
-                }
                 Restrictions = await key.GetValueAsync<int>(Definitions.REG_OPTION_PRINTER_RESTRICTIONS, Definitions.REG_RESTRICTION_NONE);
                 Priority = await key.GetValueAsync<int>(Definitions.REG_OPTION_PRINTER_PRIORITY, 0);
                 SecondPrintDialog = await ReadFlagAsync(key, Definitions.REG_OPTION_PRINTER_SEC_DLG);
@@ -91,28 +84,13 @@ namespace Beldemex.Library.RegistryAccess
                 MinimizeSpoolSize = await ReadFlagAsync(key, Definitions.REG_OPTION_PRINTER_MIN_SPOOL);
                 ForceGrayscale = await ReadFlagAsync(key, Definitions.REG_OPTION_PRINTER_GRAY_SCALE);
                 IsDirty = false;
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-            finally
-            {
-                key?.Close();
-            }
+            });
         }
 
         public async Task<bool> SaveOptionsAsync()
         {
-            RegistryKey key = null;
-            try
+            return await Utilities.UseSubKeyAsync(KeyPath, true, true, async key =>
             {
-                key = await Utilities.CreateSubKeyAsync(KeyPath, true, true);
-                if (key == null)
-                {
-                    return false;
-                }
                 await key.SetValueAsync(Definitions.REG_OPTION_PRINTER_RESTRICTIONS, Restrictions);
                 await key.SetValueAsync(Definitions.REG_OPTION_PRINTER_PRIORITY, Priority);
                 await key.SetValueAsync(Definitions.REG_OPTION_PRINTER_SEC_DLG, SecondPrintDialog ? 1 : 0);
@@ -127,16 +105,7 @@ namespace Beldemex.Library.RegistryAccess
                 await key.SetValueAsync(Definitions.REG_OPTION_PRINTER_MIN_SPOOL, MinimizeSpoolSize ? 1 : 0);
                 await key.SetValueAsync(Definitions.REG_OPTION_PRINTER_GRAY_SCALE, ForceGrayscale ? 1 : 0);
                 IsDirty = false;
-                return true;
-            }
-            catch (Exception)
-            {
-                return false;
-            }
-            finally
-            {
-                key?.Close();
-            }
+            });
         }
 
         private static async Task<bool> ReadFlagAsync(RegistryKey key, string name)

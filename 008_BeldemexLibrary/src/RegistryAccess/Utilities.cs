@@ -90,6 +90,33 @@ namespace Beldemex.Library.RegistryAccess
             return rkSubKey;
         }
 
+        /// <summary>
+        /// Opens the subkey as CreateSubKeyAsync does, runs the action on it and closes it again.
+        /// Returns false when the key cannot be opened or the action throws.
+        /// </summary>
+        public async static Task<bool> UseSubKeyAsync(string sSubKey, bool bHKLM, bool bHKCU, Func<RegistryKey, Task> action)
+        {
+            RegistryKey key = null;
+            try
+            {
+                key = await CreateSubKeyAsync(sSubKey, bHKLM, bHKCU);
+                if (key == null)
+                {
+                    return false;
+                }
+                await action(key);
+                return true;
+            }
+            catch (Exception)
+            {
+                return false;
+            }
+            finally
+            {
+                key?.Close();
+            }
+        }
+
         public async static Task<bool> DeleteAllSubkeysAsync(bool fromHKLM, string root)
         {
             bool retbool = false;
