@@ -14,6 +14,8 @@ namespace Beldemex.Library.NamedPipes
     /// </summary>
     public class NamedPipeManager
     {
+        private const int STOP_CONNECT_TIMEOUT = 1000;
+
         private readonly string _pipeName;
         private volatile bool _stopping;
         private Task _server;
@@ -42,9 +44,12 @@ namespace Beldemex.Library.NamedPipes
                 return;
             }
             _stopping = true;
-            using (var client = new NamedPipeClientStream(".", _pipeName, PipeDirection.Out))
+            if (!_server.IsCompleted)
             {
-                client.Connect();
+                using (var client = new NamedPipeClientStream(".", _pipeName, PipeDirection.Out))
+                {
+                    client.Connect(STOP_CONNECT_TIMEOUT);
+                }
             }
             _server.Wait();
             _server = null;
