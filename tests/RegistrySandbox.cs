@@ -1,6 +1,11 @@
 using System;
 using System.IO;
 using System.Reflection;
+using Xunit;
+
+// Mono shares one handle per registry key between all threads and drops it when any of them
+// closes the key, so tests that touch the same key must not run side by side.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Beldemex.Tests
 {
