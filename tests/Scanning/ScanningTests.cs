@@ -11,7 +11,6 @@ using Xunit;
 
 namespace Beldemex.Tests.Scanning
 {
-    // One class, so the tests that share the scanner list and registry keys run one at a time.
     public class ScanningTests : IDisposable
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), "beldemex-scanning-" + Guid.NewGuid().ToString("N"));

@@ -9,7 +9,6 @@ using LaterSettingsService = LaterTray::EndpointClientTray.Utilities.RegistryTCP
 
 namespace Beldemex.Tests.Tray
 {
-    // One class, so the tests that share the tray's registry keys never run at the same time.
     public class TrayTests
     {
         public TrayTests()
