@@ -48,6 +48,15 @@ namespace Beldemex.Library.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Administrator.
+        /// </summary>
+        public static string AdminCreatorName {
+            get {
+                return ResourceManager.GetString("AdminCreatorName", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Error.
         /// </summary>
         public static string Error {

@@ -1,8 +1,4 @@
 using System.Windows.Controls;
-using Common.Class;
-using Common.Interface;
-using DataController.Interface;
-using Common.CustomControlEventArgs;
 
 namespace Custom_Controls.ScrewDriverSettings
 {

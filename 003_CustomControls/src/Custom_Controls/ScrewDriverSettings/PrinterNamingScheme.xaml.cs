@@ -1,7 +1,4 @@
 using System.Windows.Controls;
-using Common.Class;
-using DataController.Interface;
-using Common.CustomControlEventArgs;
 
 namespace Custom_Controls.ScrewDriverSettings
 {

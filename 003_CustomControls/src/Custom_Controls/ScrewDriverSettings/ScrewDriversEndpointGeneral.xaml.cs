@@ -1,6 +1,3 @@
-using Common.Class;
-using Common.Interface;
-using DataController.Interface;
 using System.Windows.Controls;
 
 namespace Custom_Controls.ScrewDriverSettings

@@ -1,11 +1,4 @@
 using System.Windows.Controls;
-using Common.Class;
-using Common.Interface;
-using DataController.Interface;
-using Custom_Controls.Global.KeyControl;
-using Windows.Policies;
-using Beldemex.Common;
-using Common.CustomControlEventArgs;
 
 namespace Custom_Controls.ScrewDriverSettings
 {

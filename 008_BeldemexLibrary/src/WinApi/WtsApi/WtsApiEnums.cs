@@ -1,5 +1,3 @@
-using Beldemex.Library.WinApi.Sc;
-
 namespace Beldemex.Library.WinApi.WtsApi
 {
     /// <summary>

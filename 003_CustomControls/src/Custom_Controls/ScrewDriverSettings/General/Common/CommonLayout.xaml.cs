@@ -1,8 +1,5 @@
 using System;
 using System.Windows.Controls;
-using Common.Class;
-using Common.Interface;
-using DataController.Interface;
 using System.Windows;
 
 namespace Custom_Controls.ScrewDriverSettings.General.Common

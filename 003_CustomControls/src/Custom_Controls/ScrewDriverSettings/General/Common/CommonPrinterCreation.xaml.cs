@@ -1,7 +1,4 @@
 using System.Windows.Controls;
-using Common.Class;
-using Common.Interface;
-using DataController.Interface;
 
 namespace Custom_Controls.ScrewDriverSettings.General.Common
 {
