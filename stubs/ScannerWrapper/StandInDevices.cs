@@ -48,14 +48,12 @@ namespace ScannerWrapper
             return BitConverter.GetBytes(Array.IndexOf(Types, type));
         }
 
+        /// <summary>
+        /// A scanner that is not attached reports empty device information.
+        /// </summary>
         internal static string[] Attached(ClientScanner scanner)
         {
-            string[] device = Find(scanner);
-            if (device == null)
-            {
-                throw new InvalidOperationException("The scanner '" + scanner.getClientName() + "' is not attached.");
-            }
-            return device;
+            return Find(scanner) ?? Enumerable.Repeat(string.Empty, 9).ToArray();
         }
     }
 }

@@ -45,5 +45,29 @@ namespace Beldemex.Tests.Library
                 }
             });
         }
+
+        [Fact]
+        public void AFailingNoticeLeavesTheServerListeningAndStopReturns()
+        {
+            string pipeName = "BeldemexTest" + Guid.NewGuid().ToString("N");
+            var received = new BlockingCollection<string>();
+            var manager = new NamedPipeManager(pipeName);
+            manager.ReceiveString += text =>
+            {
+                if (text.Length == 0)
+                {
+                    throw new ArgumentException("empty notice");
+                }
+                received.Add(text);
+            };
+            manager.StartServer();
+
+            Send(pipeName, string.Empty);
+            Send(pipeName, "Front Desk\nJob 4 printed");
+            Assert.True(received.TryTake(out string notice, 5000));
+            Assert.Equal("Front Desk\nJob 4 printed", notice);
+
+            manager.StopServer();
+        }
     }
 }

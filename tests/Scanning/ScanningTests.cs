@@ -64,7 +64,7 @@ namespace Beldemex.Tests.Scanning
 
             var detached = new ClientScanner { ScannerName = "Gone" };
             Assert.False(await tester.TestScanner(detached));
-            await Assert.ThrowsAsync<InvalidOperationException>(() => info.CreateTwainInfo(detached));
+            Assert.Equal(string.Empty, (await info.CreateTwainInfo(detached)).ProductName);
         }
 
         [Fact]
@@ -102,6 +102,15 @@ namespace Beldemex.Tests.Scanning
             Assert.True(filter.FilterScanners(scanner, "WIA"));
             Assert.False(filter.FilterScanners(scanner, "twain"));
             Assert.False(filter.FilterScanners("not a scanner", ""));
+        }
+
+        [Fact]
+        public void EveryScannerTypeHasANameForTheListAndTheTestPrompts()
+        {
+            foreach (ScannerType type in Enum.GetValues(typeof(ScannerType)))
+            {
+                Assert.False(string.IsNullOrEmpty(ScanningClient.Properties.Resources.ResourceManager.GetString(type.ToString())), type.ToString());
+            }
         }
 
         [Fact]

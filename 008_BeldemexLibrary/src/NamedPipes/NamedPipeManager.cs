@@ -35,7 +35,8 @@ namespace Beldemex.Library.NamedPipes
 
         /// <summary>
         /// Wakes the waiting server with an empty connection of its own and waits for it to end,
-        /// so no message is raised after this returns.
+        /// so no message is raised after this returns. It returns as well when the server has
+        /// already ended or cannot be reached.
         /// </summary>
         public void StopServer()
         {
@@ -44,14 +45,21 @@ namespace Beldemex.Library.NamedPipes
                 return;
             }
             _stopping = true;
-            if (!_server.IsCompleted)
+            try
             {
-                using (var client = new NamedPipeClientStream(".", _pipeName, PipeDirection.Out))
+                if (!_server.IsCompleted)
                 {
-                    client.Connect(STOP_CONNECT_TIMEOUT);
+                    using (var client = new NamedPipeClientStream(".", _pipeName, PipeDirection.Out))
+                    {
+                        client.Connect(STOP_CONNECT_TIMEOUT);
+                    }
                 }
+                _server.Wait();
             }
-            _server.Wait();
+            catch (Exception)
+            {
+                // The server has already ended, or no client could reach it: nothing is left to wake.
+            }
             _server = null;
         }
 
@@ -60,11 +68,12 @@ namespace Beldemex.Library.NamedPipes
             NamedPipeServerStream pipe = CreatePipe();
             try
             {
-                while (true)
+                while (!_stopping)
                 {
-                    pipe.WaitForConnection();
-                    using (NamedPipeServerStream connected = pipe)
+                    NamedPipeServerStream connected = pipe;
+                    try
                     {
+                        connected.WaitForConnection();
                         pipe = CreatePipe();
                         using (var message = new MemoryStream())
                         {
@@ -75,6 +84,18 @@ namespace Beldemex.Library.NamedPipes
                             }
                             ReceiveString?.Invoke(Encoding.Unicode.GetString(message.ToArray()).TrimEnd('\0'));
                         }
+                    }
+                    catch (Exception)
+                    {
+                        // A failed connection or handler loses its own message only.
+                    }
+                    finally
+                    {
+                        connected.Dispose();
+                    }
+                    if (pipe == connected)
+                    {
+                        pipe = CreatePipe();
                     }
                 }
             }
