@@ -185,9 +185,10 @@ namespace EndpointClientTray
                 SendMessage(obj);
                 _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.GatewayOffline, obj, NOTIFICATION_TIMEOUT));
                 // The offline notification goes out first; this thread then pauses 5 s before
-                // Disconnect posts its login-required notification.
+                // Disconnect, on the UI thread that owns the menu, posts its login-required
+                // notification.
                 Thread.Sleep(5 * 1000);
-                Disconnect();
+                Dispatcher.BeginInvoke(new Action(Disconnect));
             }
             else if (_registryTCPSettings.JobMessages)
             {
@@ -272,11 +273,15 @@ namespace EndpointClientTray
                 _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.Connected, AppResources.NotifyConnected, NOTIFICATION_TIMEOUT));
                 _systemTrayIcon.SendStatus(AppResources.NotifyConnectedStatus);
                 // Items[0] is the sign-in entry created first in CreateContextMenuStrip. It is
-                // retitled and its handler swapped to Disconnect; Disconnect swaps it back.
-                ToolStripMenuItem item = (ToolStripMenuItem)_systemTrayIcon.ContextMenuStrip.Items[0];
-                item.Text = AppResources.ContextMenuDisconnect;
-                item.Click -= LoginItem_Click;
-                item.Click += DisconnectItem_Click;
+                // retitled and its handler swapped to Disconnect; Disconnect swaps it back. The
+                // auto-login timer calls this off the UI thread, so the menu is changed on it.
+                Dispatcher.Invoke(() =>
+                {
+                    ToolStripMenuItem item = (ToolStripMenuItem)_systemTrayIcon.ContextMenuStrip.Items[0];
+                    item.Text = AppResources.ContextMenuDisconnect;
+                    item.Click -= LoginItem_Click;
+                    item.Click += DisconnectItem_Click;
+                });
             }
 
             return success;
@@ -368,6 +373,7 @@ namespace EndpointClientTray
             ToolStripMenuItem item = (ToolStripMenuItem)_systemTrayIcon.ContextMenuStrip.Items[0];
             item.Text = AppResources.ContextMenuLogin;
             item.Click -= DisconnectItem_Click;
+            item.Click -= LoginItem_Click;
             item.Click += LoginItem_Click;
 
             EndpointDLL.Initialize(_registryTCPSettings.ProgramMode);
@@ -403,6 +409,7 @@ namespace EndpointClientTray
             EndpointDLL.Shutdown(_registryTCPSettings.ProgramMode);
 
             SystemEvents.UserPreferenceChanged -= SystemEvents_UserPreferenceChanged;
+            _systemTrayIcon.Dispose();
             Current.Shutdown();
         }
 
@@ -433,6 +440,7 @@ namespace EndpointClientTray
                 string text = AppResources.UnableToLocate + proc.StartInfo.FileName;
                 MessageBox.Show(text, AppResources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
             }
+            proc.Dispose();
         }
 
         private void ShowWhatsPrinting(string message)
@@ -455,6 +463,7 @@ namespace EndpointClientTray
                 proc.StartInfo.Arguments += "\"";
 
                 proc.Start();
+                proc.Dispose();
             }
         }
     }

@@ -173,11 +173,12 @@ namespace EndpointClientTray
 
         /// <summary>
         /// Called for each pipe message. Only the newest message is kept, so clicking any printing
-        /// notice opens the queue named in the latest one.
+        /// notice opens the queue named in the latest one. The pipe is served from the constructor,
+        /// before OnStartup loads the settings; until then no notice is shown.
         /// </summary>
         private void ReceiveString(string obj)
         {
-            if (_registryTCPSettings.JobMessages)
+            if (_registryTCPSettings != null && _registryTCPSettings.JobMessages)
             {
                 _lastMessage = obj;
                 SendMessage(obj);
@@ -224,15 +225,19 @@ namespace EndpointClientTray
                 _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.Connected, AppResources.NotifyConnected, NOTIFICATION_TIMEOUT));
                 _systemTrayIcon.SendStatus(AppResources.NotifyConnectedStatus);
 
-                // Change the context menu to display "Disconnect"
-                var connectDisconnectMenuItem = _systemTrayIcon.ContextMenuStrip.Items[0] as WF.ToolStripMenuItem;
-                // Items[0] must be the connect/disconnect entry, as built in
-                // CreateContextMenuStrip.
-                connectDisconnectMenuItem.Text = AppResources.ContextMenuDisconnect;
-                // The old handler is removed before the new one is added, so exactly one Click
-                // handler stays attached; removing a handler that is not attached does nothing.
-                connectDisconnectMenuItem.Click -= LoginItem_Click;
-                connectDisconnectMenuItem.Click += DisconnectItem_Click;
+                // Change the context menu to display "Disconnect", on the UI thread that owns it:
+                // the auto-login timer calls this from a thread-pool thread.
+                Dispatcher.Invoke(() =>
+                {
+                    var connectDisconnectMenuItem = _systemTrayIcon.ContextMenuStrip.Items[0] as WF.ToolStripMenuItem;
+                    // Items[0] must be the connect/disconnect entry, as built in
+                    // CreateContextMenuStrip.
+                    connectDisconnectMenuItem.Text = AppResources.ContextMenuDisconnect;
+                    // The old handler is removed before the new one is added, so exactly one Click
+                    // handler stays attached; removing a handler that is not attached does nothing.
+                    connectDisconnectMenuItem.Click -= LoginItem_Click;
+                    connectDisconnectMenuItem.Click += DisconnectItem_Click;
+                });
             }
 
             return success;
@@ -332,6 +337,7 @@ namespace EndpointClientTray
             _namedPipeMgr.StopServer();
             SendMessage("ExitItem_Click");
             EndpointDLL.Shutdown();
+            _systemTrayIcon.Dispose();
             Application.Current.Shutdown();
         }
 
@@ -357,6 +363,7 @@ namespace EndpointClientTray
                 proc1.Start();
             else
                 MessageBox.Show(AppResources.UnableToLocate + proc1.StartInfo.FileName, AppResources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
+            proc1.Dispose();
         }
 
         private void ShowWhatsPrinting(string message)
@@ -379,6 +386,7 @@ namespace EndpointClientTray
                 proc1.StartInfo.Arguments += messageParts[namePart].Replace("\"", "");
                 proc1.StartInfo.Arguments += "\"";
                 proc1.Start();
+                proc1.Dispose();
             }
         }
         #endregion

@@ -16,7 +16,7 @@ namespace ScanningClient
         {
             // Install mode needs exactly one argument matching -i or -install in any case.
             // Anything else, including extra arguments, opens the window instead.
-            if (e.Args.Count() == 1 && _installArguments.Contains(e.Args[0].ToLower()))
+            if (e.Args.Count() == 1 && _installArguments.Contains(e.Args[0].ToLowerInvariant()))
             {
                 IScannerQuerier scannerQuerier = new ExternalScannerQuerier();
 

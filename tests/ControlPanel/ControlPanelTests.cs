@@ -39,6 +39,8 @@ namespace Beldemex.Tests.ControlPanel
             printers.Printers.Add(new PrinterOptions(@"\\print01\Missing Laser") { Restrictions = Restrictions.Force });
             Assert.False(await querier.RunQuery(printers));
             Assert.Equal(new[] { "Missing Laser on print01" }, announced);
+            // Nothing needs to listen for the printer being queried.
+            Assert.False(await new PrinterQuerier().RunQuery(printers));
         }
 
         [Fact]

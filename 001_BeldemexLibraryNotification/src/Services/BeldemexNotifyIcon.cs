@@ -7,7 +7,7 @@ namespace Beldemex.Library.Notification.Services
     /// <summary>
     /// Display Notifications using a TaskBar NotifyIcon
     /// </summary>
-    public class BeldemexNotifyIcon<TNotificationType> : INotificationService<TNotificationType>
+    public class BeldemexNotifyIcon<TNotificationType> : INotificationService<TNotificationType>, IDisposable
     {
         private readonly NotifyIcon _systemTrayIcon;
 
@@ -55,6 +55,15 @@ namespace Beldemex.Library.Notification.Services
             // Disposing the icon removes it from the notification area when the object is
             // finalized.
             _systemTrayIcon.Dispose();
+        }
+
+        /// <summary>
+        /// Removes the icon now, without waiting for the finalizer.
+        /// </summary>
+        public void Dispose()
+        {
+            _systemTrayIcon.Dispose();
+            GC.SuppressFinalize(this);
         }
 
         public void SendNotification(Models.Notification<TNotificationType> notification)

@@ -71,6 +71,9 @@ namespace EndpointClientTray.Views
                     RegistryTCPSettings.UserDomain = "";
                     RegistryTCPSettings.UserName = "";
                     RegistryTCPSettings.UserPassword = "";
+                    // The box would otherwise still show the forgotten password.
+                    pbPassword.Password = "";
+                    UpdatePasswordDisplay("");
 
                     try
                     {

@@ -33,8 +33,7 @@ namespace Client_Control_Panel.Models
             // Denied printers are skipped and count as successes.
             if (IsNotDenied(printer))
             {
-                // Throws a NullReferenceException if nothing has subscribed to the event.
-                CurrentPrinterUpdated(printer.DisplayName);
+                CurrentPrinterUpdated?.Invoke(printer.DisplayName);
 
                 var success = await QueryPrinter(printer);
                 result = success;

@@ -26,12 +26,17 @@ namespace Client_Control_Panel.Utilities
         }
 
         /// <summary>
-        /// Returns the code belonging to the button that raised the change, whatever the incoming
-        /// checked state is.
+        /// Returns the code belonging to the button that was checked. A button being unchecked
+        /// writes nothing, so it cannot overwrite the code of the one the user chose.
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             var ret = 2;
+
+            if ((bool)value == false)
+            {
+                return Binding.DoNothing;
+            }
 
             if ((bool)parameter == true)
             {

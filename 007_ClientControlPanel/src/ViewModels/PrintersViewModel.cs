@@ -112,10 +112,9 @@ namespace Client_Control_Panel.ViewModels
                 switch (MessageBox.Show(Resources.MainWindowExitDirty, Resources.MainWindowMessageBoxSave, MessageBoxButton.YesNoCancel, MessageBoxImage.Question))
                 {
                     case MessageBoxResult.Yes:
-                        // This path saves without renumbering priorities the way SavePrinters
-                        // does, so a reordered list keeps the old Priority values here.
-                        await PrinterOptionsCollection.SaveOptionsAsync();
-                        IsClosable = true;
+                        // Saves through SavePrinters, so a reordered list keeps its new order.
+                        // A failed save keeps the page open with its changes.
+                        IsClosable = await SavePrinters();
                         break;
                     case MessageBoxResult.No:
                         IsClosable = true;

@@ -48,13 +48,13 @@ namespace Client_Control_Panel.Views
         /// <param name="e">The <see cref="System.Collections.Specialized.NotifyCollectionChangedEventArgs"/> instance containing the event data.</param>
         private void lvPrinters_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // The lookup happens on the first item change, when the list's template is applied.
+            // The lookup happens on the first item change after the list's template is applied.
             // Once the field is set, no further handler is attached, so it is never added twice.
-            if (printersListViewScrollViewer == null)
+            if (printersListViewScrollViewer == null && System.Windows.Media.VisualTreeHelper.GetChildrenCount(lvPrinters) > 0)
             {
                 // Get slider and scrollviewer, then add ScrollChange event handler when data is loaded
                 var brdr = System.Windows.Media.VisualTreeHelper.GetChild(lvPrinters, 0) as Decorator;
-                printersListViewScrollViewer = brdr.Child as ScrollViewer;
+                printersListViewScrollViewer = brdr?.Child as ScrollViewer;
 
                 // If the child is not a ScrollViewer, the field stays null and the lookup is
                 // retried on the next collection change.

@@ -79,18 +79,17 @@ namespace ScanningClient.ViewModels {
 		}
 
 		/// <summary>
-		/// Sets IsClosable from the Yes/No/Cancel prompt; only Cancel keeps the page open. Await
-		/// this before reading IsClosable.
+		/// Sets IsClosable from the Yes/No/Cancel prompt; Cancel, or Yes with a failed save, keeps
+		/// the page open. Await this before reading IsClosable.
 		/// </summary>
 		public async Task UpdateIsClosableAsync() {
-			if (Settings.IsDirty) {
+			if (Settings != null && Settings.IsDirty) {
 				var result = System.Windows.MessageBox.Show(Properties.Resources.MainWindowExitDirty, Properties.Resources.Save, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
 
 				switch (result) {
 				case MessageBoxResult.Yes:
 					//save changes
-					await _settingsService.Save(Settings);
-					IsClosable = true;
+					IsClosable = await SaveAsync();
 					break;
 				case MessageBoxResult.No:
 					IsClosable = true;

@@ -21,12 +21,13 @@ namespace ScanningClient.Views
         /// <summary>
         /// This runs before the click toggles the box, so IsChecked still holds the old state. A
         /// checked box means the user is about to disable scanning, which needs confirmation. The
-        /// default answer is No.
+        /// default answer is No. The click itself is cancelled: only a Yes changes the setting.
         /// </summary>
         void CbEnabled_PreviewMouseDown(object sender, MouseButtonEventArgs e)
         {
             if (cbEnabled.IsChecked.GetValueOrDefault())
             {
+                e.Handled = true;
                 MessageBoxResult userResponse = MessageBox.Show(Properties.Resources.ScanningDisableWarning, Properties.Resources.Warning, MessageBoxButton.YesNo, MessageBoxImage.Exclamation, MessageBoxResult.No);
                 if (userResponse == MessageBoxResult.Yes)
                 {
@@ -43,6 +44,7 @@ namespace ScanningClient.Views
         {
             if (cbTwainDSM.IsChecked == false)
             {
+                e.Handled = true;
                 MessageBoxResult userResponse = MessageBox.Show(Properties.Resources.UseWindowsTwainDSMWarn, Properties.Resources.Warning, MessageBoxButton.YesNo, MessageBoxImage.Exclamation, MessageBoxResult.No);
                 if (userResponse == MessageBoxResult.Yes)
                 {

@@ -35,7 +35,7 @@ namespace Client_Control_Panel.Models.CitrixPluginRegister
 
             try
             {
-                var registerProcess = new Process()
+                using (var registerProcess = new Process()
                 {
                     StartInfo = new ProcessStartInfo()
                     {
@@ -44,13 +44,14 @@ namespace Client_Control_Panel.Models.CitrixPluginRegister
                         FileName = registrationExecutablePath,
                         Arguments = $@"{(perMachine ? @"-im" : @"-iu")} ""{icaPluginDllPath}"""
                     }
-                };
-
-                // Start and WaitForExit block, so both run off the calling thread. Only exit code
-                // 0 counts as success, and any launch error becomes false.
-                await Task.Run<bool>(registerProcess.Start);
-                await Task.Run(registerProcess.WaitForExit);
-                success = registerProcess.ExitCode == 0;
+                })
+                {
+                    // Start and WaitForExit block, so both run off the calling thread. Only exit
+                    // code 0 counts as success, and any launch error becomes false.
+                    await Task.Run<bool>(registerProcess.Start);
+                    await Task.Run(registerProcess.WaitForExit);
+                    success = registerProcess.ExitCode == 0;
+                }
             }
             catch (Exception)
             {

@@ -31,7 +31,7 @@ namespace ScanningClient.Models.CitrixPluginRegister
 
             try
             {
-                Process registerProcess = new Process
+                using (Process registerProcess = new Process
                 {
                     StartInfo = new ProcessStartInfo
                     {
@@ -40,14 +40,15 @@ namespace ScanningClient.Models.CitrixPluginRegister
                         FileName = registrationExecutablePath,
                         Arguments = $@"{(perMachine ? @"-im" : @"-iu")}"
                     }
-                };
+                })
+                {
+                    await Task.Run(() => registerProcess.Start());
+                    // Waiting for exit runs on a worker thread so the UI does not block. Only exit
+                    // code 0 counts as success, and any exception becomes false.
+                    await Task.Run(registerProcess.WaitForExit);
 
-                await Task.Run(() => registerProcess.Start());
-                // Waiting for exit runs on a worker thread so the UI does not block. Only exit
-                // code 0 counts as success, and any exception becomes false.
-                await Task.Run(registerProcess.WaitForExit);
-
-                success = registerProcess.ExitCode == 0;
+                    success = registerProcess.ExitCode == 0;
+                }
             }
             catch (Exception)
             {
