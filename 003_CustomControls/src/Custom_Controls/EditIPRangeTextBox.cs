@@ -8,6 +8,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.ComponentModel;
 using System.Globalization;
+using System.Text.RegularExpressions;
 
 namespace Custom_Controls
 {
@@ -141,7 +142,7 @@ namespace Custom_Controls
                     int numOfCharsToRemove = 1;
                     if (TryRemoveCharacters(curSelectionStart, numOfCharsToRemove))
                     {
-                        curSelectionStart++;
+                        // The caret stays where the character was removed.
                         RefreshAfterInput(curSelectionStart);
                     }
                 }
@@ -170,11 +171,12 @@ namespace Custom_Controls
                 //The back and delete keys act the same when text is highlighted (replace with space)
                 StringBuilder curStr = new StringBuilder(Text);
                 int newSelectionStart = SelectionStart;
-                // Every selected character except '.' becomes a space. The mask takes the result
-                // only if it still validates, so an invalid result leaves the mask unchanged.
+                // Every selected character except '.' and the range's '-' becomes a space. The
+                // mask takes the result only if it still validates, so an invalid result leaves
+                // the mask unchanged.
                 for (int i = SelectionStart; i < SelectionStart + SelectionLength; i++)
                 {
-                    if (curStr[i] != '.')
+                    if (curStr[i] != '.' && curStr[i] != '-')
                     {
                         curStr.Remove(i, 1);
                         curStr.Insert(i, " ");
@@ -299,9 +301,9 @@ namespace Custom_Controls
         private bool TryInsertCharacterAtIndex(string text, int pos)
         {
             bool retVal = false;
-            // The candidate is checked as Text with the character at pos overwritten. The mask is
-            // not touched when validation fails.
-            if (IsIPValid(Text.Remove(pos, 1).Insert(pos, text)) && mask.InsertAt(text, pos))
+            // The candidate is checked as Text with the character at pos overwritten, and the mask
+            // overwrites it the same way. The mask is not touched when validation fails.
+            if (IsIPValid(Text.Remove(pos, 1).Insert(pos, text)) && mask.Replace(text, pos))
             {
                 retVal = true;
             }
@@ -362,9 +364,10 @@ namespace Custom_Controls
         /// <returns>Returns if the ip address string is a valid ip address</returns>
         private bool IsIPValid(string ip)
         {
-            // Spaces become '1' before parsing so blank positions are parsed as digits. At least
-            // one '-' is required, and parts after the second are ignored.
-            ip = ip.Replace(' ', '1');
+            // Blank positions hold no digit, so their spaces are dropped before parsing, and an
+            // octet of blanks alone counts as 0. At least one '-' is required, and parts after
+            // the second are ignored.
+            ip = Regex.Replace(ip, "[ 0-9]+", m => m.Value.Trim().Length == 0 ? "0" : m.Value.Replace(" ", string.Empty));
             string[] ipArray = ip.Split('-');
             return ipArray.Length > 1 && IPAddress.TryParse(ipArray[0], out _) && IPAddress.TryParse(ipArray[1], out _) ? true : false;
         }
@@ -375,7 +378,7 @@ namespace Custom_Controls
         /// <returns>Returns if the IP address index is at the hundreds place</returns>
         private bool IsHundredsColumn(int pos)
         {
-            return pos == 0 || Text[pos - 1] == '.';
+            return pos == 0 || !mask.IsEditPosition(pos - 1);
         }
         /// <summary>
         /// Prepends spaces in front of the IP address sections to stay consistent with what's shown in the textbox
@@ -385,8 +388,19 @@ namespace Custom_Controls
         {
             for(int i = 0; i < sections.Count(); i++)
             {
-                // The array is modified in place.
-                sections[i] = sections[i].PadLeft(3);
+                // The array is modified in place. The section holding the range's '-' pads the
+                // octet on each side of it, so a compact "1-10" lines up as "  1 -  10".
+                string[] halves = sections[i].Split('-');
+                if (halves.Length == 2)
+                {
+                    string left = halves[0].EndsWith(" ") ? halves[0].Substring(0, halves[0].Length - 1) : halves[0];
+                    string right = halves[1].StartsWith(" ") ? halves[1].Substring(1) : halves[1];
+                    sections[i] = left.PadLeft(3) + " - " + right.PadLeft(3);
+                }
+                else
+                {
+                    sections[i] = sections[i].PadLeft(3);
+                }
             }
         }
         #endregion

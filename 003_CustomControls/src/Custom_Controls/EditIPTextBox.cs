@@ -56,7 +56,8 @@ namespace Custom_Controls
             _formatter = new IPAddressFormatter(this, true);
 
             // The formatter's subscriptions are released when the control is unloaded, not by a
-            // finalizer.
+            // finalizer, and attached again when it is loaded again.
+            Loaded += EditIPTextBox_Loaded;
             Unloaded += EditIPTextBox_Unloaded;
         }
 
@@ -72,6 +73,11 @@ namespace Custom_Controls
             {
                 textBox.Text = e.NewValue.ToString();
             }
+        }
+
+        private void EditIPTextBox_Loaded(object sender, RoutedEventArgs e)
+        {
+            _formatter.SetupIPAddressFormatting();
         }
 
         private void EditIPTextBox_Unloaded(object sender, RoutedEventArgs e)

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Text.RegularExpressions;
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -41,6 +42,7 @@ namespace Custom_Controls
 
         public void SetupIPAddressFormatting()
         {
+            RemoveIPAddressFormatting();
             _control.PreviewTextInput += IPAddressTextBox_PreviewTextInput;
             _control.PreviewKeyDown += IPAddressTextBox_PreviewKeyDown;
             _control.GotFocus += IPAddressTextBox_GotFocus;
@@ -51,8 +53,8 @@ namespace Custom_Controls
         }
 
         /// <summary>
-        /// Detaches exactly the handlers that setup attaches. Calling setup twice without this in
-        /// between would subscribe each handler twice.
+        /// Detaches exactly the handlers that setup attaches. Setup calls it first, so calling
+        /// setup again subscribes each handler once.
         /// </summary>
         public void RemoveIPAddressFormatting()
         {
@@ -146,7 +148,7 @@ namespace Custom_Controls
                 {
                     if (TryRemoveCharacters(selectionStart, 1))
                     {
-                        RefreshAfterInput(++selectionStart);
+                        RefreshAfterInput(selectionStart);
                     }
                 }
                 e.Handled = true;
@@ -271,9 +273,9 @@ namespace Custom_Controls
                     selectionStart++;
                 }
 
-                // Validation overwrites the target character with the typed one and reads spaces
-                // as '1'. For example, "25 " with 6 typed at its end gives "256", which is
-                // rejected.
+                // Validation overwrites the target character with the typed one and reads blanks
+                // as no digit. For example, "25 " with 6 typed at its end gives "256", which is
+                // rejected, while "2  " with 6 typed next gives "26".
                 if (TryInsertCharacterAtIndex(e.Text, selectionStart))
                 {
                     //increment selection only if input is valid
@@ -348,10 +350,11 @@ namespace Custom_Controls
         {
             bool result = false;
 
-            //check if the insertion is valid first before attempting to insert the new character
+            //check if the insertion is valid first before attempting to insert the new character;
+            //the mask overwrites the character at pos, as the check does
             if (IsIPValid(_control.Text.Remove(pos, 1).Insert(pos, text)))
             {
-                if (_mask.InsertAt(text, pos))
+                if (_mask.Replace(text, pos))
                 {
                     result = true;
                 }
@@ -414,7 +417,9 @@ namespace Custom_Controls
 
         private bool IsIPValid(string ip)
         {
-            ip = ip.Replace(' ', '1');
+            // Blank positions hold no digit, so their spaces are dropped; a field of blanks alone
+            // counts as 0.
+            ip = Regex.Replace(ip, "[ 0-9]+", m => m.Value.Trim().Length == 0 ? "0" : m.Value.Replace(" ", string.Empty));
 
             IPAddress address;
             return IPAddress.TryParse(ip, out address);

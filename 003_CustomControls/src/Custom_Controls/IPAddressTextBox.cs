@@ -101,10 +101,11 @@ namespace Custom_Controls
 
         public IPAddressTextBox()
         {
-            // The formatter is only created here. Its handlers are attached in OnInitialized and
-            // detached on Unloaded.
+            // The formatter is only created here. Its handlers are attached in OnInitialized,
+            // detached on Unloaded and attached again on Loaded.
             _formatter = new IPAddressFormatter(this);
 
+            Loaded += IPAddressTextBox_Loaded;
             Unloaded += IPAddressTextBox_Unloaded;
         }
 
@@ -116,6 +117,11 @@ namespace Custom_Controls
         {
             _formatter.SetupIPAddressFormatting();
             base.OnInitialized(e);
+        }
+
+        private void IPAddressTextBox_Loaded(object sender, RoutedEventArgs e)
+        {
+            _formatter.SetupIPAddressFormatting();
         }
 
         private void IPAddressTextBox_Unloaded(object sender, RoutedEventArgs e)

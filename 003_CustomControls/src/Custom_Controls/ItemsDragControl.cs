@@ -45,6 +45,10 @@ namespace Custom_Controls
         public override void OnApplyTemplate()
         {
             base.OnApplyTemplate();
+            // The template can be applied more than once; each handler stays attached once.
+            PreviewMouseRightButtonDown -= ItemsControl_PreviewMouseRightButtonDown;
+            PreviewMouseDown -= ItemsControl_PreviewMouseDown;
+            LayoutUpdated -= ItemsControl_LayoutUpdated;
             PreviewMouseRightButtonDown += ItemsControl_PreviewMouseRightButtonDown;
             PreviewMouseDown += ItemsControl_PreviewMouseDown;
             LayoutUpdated += ItemsControl_LayoutUpdated;
@@ -180,13 +184,15 @@ namespace Custom_Controls
 
                     if(srcPrinterFE != null)
                     {
+                        // Captured so that the release ends the drag wherever it happens.
+                        srcPrinterFE.CaptureMouse();
                         var obj = srcPrinterFE.DataContext;
                         m_PrinterDragStart = point;
                         var dataItem = obj as IDragItem;
-                        // Centres the element on the pointer. For example, with Width 40, Height
-                        // 20 and the pointer at (100,50), Location becomes (80,40).
+                        // Centres the element on the pointer by its rendered size. For example,
+                        // 40 wide, 20 high and the pointer at (100,50), Location becomes (80,40).
                         if (dataItem != null)
-                            dataItem.Location = new Point(point.X - srcPrinterFE.Width / 2, point.Y - srcPrinterFE.Height / 2);
+                            dataItem.Location = new Point(point.X - srcPrinterFE.ActualWidth / 2, point.Y - srcPrinterFE.ActualHeight / 2);
                     }
                 }
             }
@@ -309,7 +315,10 @@ namespace Custom_Controls
 
         public HitTestResultBehavior HitTestCallback(HitTestResult result)
         {
-            m_HitResultsList.Add(result.VisualHit);
+            // The visuals of one item share its DataContext, so each item is collected once.
+            var dataContext = (result.VisualHit as FrameworkElement)?.DataContext;
+            if (dataContext == null || !m_HitResultsList.Exists(hit => (hit as FrameworkElement)?.DataContext == dataContext))
+                m_HitResultsList.Add(result.VisualHit);
             // Continue keeps the test going, so all overlapping items are collected.
             return HitTestResultBehavior.Continue;
         }

@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Text.RegularExpressions;
@@ -8,9 +9,20 @@ namespace Custom_Controls
     {
         public NumericTextBox()
         {
-            // Without a context menu there is no menu route for pasting text.
+            // A null menu leaves the TextBox's default one in place; pasted text, by keys or menu,
+            // is filtered in NumericTextBox_Pasting like typed text.
             ContextMenu = null;
             PreviewTextInput += NumericTextBox_PreviewTextInput;
+            DataObject.AddPastingHandler(this, NumericTextBox_Pasting);
+        }
+
+        private void NumericTextBox_Pasting(object sender, DataObjectPastingEventArgs e)
+        {
+            var text = e.DataObject.GetData(DataFormats.UnicodeText) as string;
+            if (text == null || new Regex("[^0-9]").IsMatch(text))
+            {
+                e.CancelCommand();
+            }
         }
 
         ~NumericTextBox()

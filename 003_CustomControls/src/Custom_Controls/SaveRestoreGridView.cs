@@ -91,12 +91,15 @@ namespace Custom_Controls
 			}
 			catch (Exception)
 			{
+				// Restored without saving, then later changes are saved again.
+				Columns.CollectionChanged -= Columns_CollectionChanged;
 				Columns.Clear();
 
 				foreach (var col in originalColumns)
 				{
 					Columns.Add(col);
 				}
+				Columns.CollectionChanged += Columns_CollectionChanged;
 			}
 		}
 

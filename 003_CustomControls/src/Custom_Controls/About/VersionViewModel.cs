@@ -34,10 +34,12 @@ namespace Custom_Controls.About
 
 				try
 				{
-					var key = Registry.LocalMachine.OpenSubKey(_versionKey);
-					if (key != null)
+					using (var key = Registry.LocalMachine.OpenSubKey(_versionKey))
 					{
-						version = (string)key.GetValue(_versionValue, string.Empty);
+						if (key != null)
+						{
+							version = (string)key.GetValue(_versionValue, string.Empty);
+						}
 					}
 				}
 				catch (Exception)

@@ -423,10 +423,8 @@ namespace Custom_Controls.Logging
                 switch (result)
                 {
                     case MessageBoxResult.Yes:
-                        // IsClosable is set to true even if the save fails, because the save
-                        // result is not checked.
-                        await LogOptionsCollection.SaveOptionsAsync();
-                        IsClosable = true;
+                        // A failed save keeps the screen open with its changes.
+                        IsClosable = await LogOptionsCollection.SaveOptionsAsync();
                         break;
                     case MessageBoxResult.No:
                         IsClosable = true;

@@ -140,9 +140,9 @@ namespace Custom_Controls.WindowsServices
 
         private async Task<bool> StartServiceAsync()
         {
-            // On failure the message names ServiceName, and false is still returned to the
-            // command.
-            bool result = await _serviceController.StartAsync(TimeoutInMilliseconds);
+            // On failure, or with no controller for the service, the message names ServiceName,
+            // and false is still returned to the command.
+            bool result = _serviceController != null && await _serviceController.StartAsync(TimeoutInMilliseconds);
 
             if (!result)
             {
@@ -159,7 +159,7 @@ namespace Custom_Controls.WindowsServices
 
         private async Task<bool> StopServiceAsync()
         {
-            bool result = await _serviceController.StopAsync(TimeoutInMilliseconds);
+            bool result = _serviceController != null && await _serviceController.StopAsync(TimeoutInMilliseconds);
 
             if (!result)
             {

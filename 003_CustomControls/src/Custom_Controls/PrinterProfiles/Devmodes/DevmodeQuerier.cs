@@ -42,6 +42,8 @@ namespace Custom_Controls.PrinterProfiles.Devmodes
             // Copy the unmanaged pointer into a managed array
             byte[] devmode = new byte[size];
             Marshal.Copy(devmodePointer, devmode, 0, size);
+            // Reachable until the copy is done, so its finalizer cannot free the memory mid-copy.
+            GC.KeepAlive(unmanagedDevmode);
 
             return devmode;
         }

@@ -217,8 +217,12 @@ namespace Custom_Controls.PrinterProfiles.DriverProfiles
 
             string idsString = string.Join(",", ids.Select(g => string.Format("'{0}'", g)));
             await _sql.ExecuteNonQueryAsync(string.Format(DELETE_PRINTER_PROFILES_BY_ID, idsString));
-            // Unlike Delete, this removes rows from DriverProfiles rather than from Objects.
             await _sql.ExecuteNonQueryAsync(string.Format(DELETE_PROFILES_BY_ID, idsString));
+            // As in Delete, each profile's own Objects row goes as well.
+            foreach (Guid id in ids)
+            {
+                await _sql.ExecuteNonQueryAsync(string.Format(DELETE_DRIVER_PROFILE, id));
+            }
 
             logger.LogMessage(MessageLogLevel.Debug, "Exit", nameof(DeleteMany));
         }

@@ -10,9 +10,9 @@ namespace Custom_Controls.PrinterProfiles.Drivers
 		/// <summary>
 		/// Each property read calls into the native imports again; values are not cached.
 		/// </summary>
-		public string Name => _imports.GetDriverName( _driverPointer );
-		public string Environment => _imports.GetDriverEnvironment( _driverPointer );
-		public string Version => _imports.GetDriverVersion( _driverPointer );
+		public string Name => KeepAlive( _imports.GetDriverName( _driverPointer ) );
+		public string Environment => KeepAlive( _imports.GetDriverEnvironment( _driverPointer ) );
+		public string Version => KeepAlive( _imports.GetDriverVersion( _driverPointer ) );
 
 		public UnmanagedDriver( IntPtr driverPointer, IUnmanagedDriverImports imports )
 		{
@@ -27,6 +27,16 @@ namespace Custom_Controls.PrinterProfiles.Drivers
 		~UnmanagedDriver()
 		{
 			_imports.DeleteDriver( _driverPointer );
+		}
+
+		/// <summary>
+		/// Returns a native call's result once the call has ended, keeping this object, and so
+		/// its finalizer, away from the driver until then.
+		/// </summary>
+		private string KeepAlive( string result )
+		{
+			GC.KeepAlive( this );
+			return result;
 		}
 	}
 }

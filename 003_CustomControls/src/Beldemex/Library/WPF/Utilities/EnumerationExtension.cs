@@ -19,29 +19,33 @@ namespace Beldemex.Library.WPF.Utilities
         public Type EnumType
         {
             get { return _enumType; }
-            private set
+            set
             {
                 if (_enumType == value) return;
 
-                // Nullable enum types are accepted: the check runs on the underlying type, but the
-                // nullable type itself is stored.
+                // Nullable enum types are accepted: the check runs on the underlying type, and the
+                // underlying type is stored, so its values and fields can be read.
                 var enumType = Nullable.GetUnderlyingType(value) ?? value;
 
-                // A non-enum type throws, so EnumType holds either null or an enum (possibly
-                // nullable) type.
+                // A non-enum type throws, so EnumType holds either null or an enum type.
                 if (enumType.IsEnum == false)
                     throw new ArgumentException("Type must be an enumeration.");
 
-                // With the parameterless constructor EnumType is never set, and ProvideValue then
-                // fails on a null type.
-                _enumType = value;
+                _enumType = enumType;
             }
         }
 
         public ResourceManager ResourceManager { get; set; }
+
+        /// <summary>
+        /// For property syntax: EnumType is set afterwards, and the library's own resources are
+        /// used unless another manager is set.
+        /// </summary>
         public EnumerationExtension()
             : base()
-        { }
+        {
+            ResourceManager = Resources.ResourceManager;
+        }
 
         #region Custom ctors
 
@@ -66,8 +70,6 @@ namespace Beldemex.Library.WPF.Utilities
 
         public override object ProvideValue(IServiceProvider serviceProvider)
         {
-            // For a nullable EnumType, Enum.GetValues throws because the type is not itself an
-            // enum.
             var enumValues = Enum.GetValues(EnumType);
 
             return (from object enumValue in enumValues
@@ -75,7 +77,9 @@ namespace Beldemex.Library.WPF.Utilities
                     {
                         Value = enumValue,
                         Description = GetResourceString(enumValue),
-                        Index = (int)enumValue
+                        // Read through its own underlying type; a value past int keeps its bits,
+                        // as the registry stores it, so 0xFFFFFFFF gives -1.
+                        Index = unchecked((int)Convert.ToInt64(enumValue))
                     }).ToArray();
         }
 
