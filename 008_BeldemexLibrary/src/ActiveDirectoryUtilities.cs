@@ -181,15 +181,17 @@ namespace Beldemex.Library
 					if (found)
 					{
 						// ldapPath holds whichever path matched, default or trusted domain.
-						DirectoryEntry entry = new DirectoryEntry(ldapPath);
-						if (entry != null)
+						using (DirectoryEntry entry = new DirectoryEntry(ldapPath))
 						{
-							dn = entry.Properties["distinguishedName"].Value.ToString();
-							friendlyName = GetFriendlyName(dn);
-							ni = new NameInfo() { FriendlyName = friendlyName, DN = dn };
-							// Only successful lookups are cached, so a guid that is not found is
-							// searched again on every call.
-							m_DictionaryGuidFriendlyNames.Add(guidString, ni);
+							if (entry != null)
+							{
+								dn = entry.Properties["distinguishedName"].Value.ToString();
+								friendlyName = GetFriendlyName(dn);
+								ni = new NameInfo() { FriendlyName = friendlyName, DN = dn };
+								// Only successful lookups are cached, so a guid that is not found is
+								// searched again on every call.
+								m_DictionaryGuidFriendlyNames.Add(guidString, ni);
+							}
 						}
 					}
 				}
@@ -213,12 +215,12 @@ namespace Beldemex.Library
 			if (!string.IsNullOrEmpty(groupName)
 				&& !m_GroupNamesToGroupMemberDNs.TryGetValue(groupName, out foundMemberDNs))
 			{
-				var ctx = new PrincipalContext(ContextType.Domain);
-
+				using (var ctx = new PrincipalContext(ContextType.Domain))
 				// Directory calls block, so they run on the thread pool.
-				GroupPrincipal group = await Task.Run(() => GroupPrincipal.FindByIdentity(ctx, groupName));
-
-				foundMemberDNs = await GetADGroupMembersRecursive(logger, group);
+				using (GroupPrincipal group = await Task.Run(() => GroupPrincipal.FindByIdentity(ctx, groupName)))
+				{
+					foundMemberDNs = await GetADGroupMembersRecursive(logger, group);
+				}
 			}
 
 			logger.LogMessage(MessageLogLevel.Debug, "Exit");
@@ -241,8 +243,9 @@ namespace Beldemex.Library
 				{
 					alreadySearched.Add(group.Guid.GetValueOrDefault());
 
-					// A group already visited in this walk returns an empty list, so its members
-					// are listed once. A user in two separate nested groups still appears twice.
+					// A group whose walk has finished gives its cached list, also to a second group
+					// that contains it; a group still being walked (a cycle) gives an empty list. A
+					// user in two separate nested groups still appears twice.
 					if (!m_GroupNamesToGroupMemberDNs.TryGetValue(group.Name, out foundMemberDNs))
 					{
 						var foundDNs = new List<string>();
@@ -271,12 +274,17 @@ namespace Beldemex.Library
 						}
 
 						logger.LogMessage(MessageLogLevel.Debug, "Called GetMembers");
+						members.Dispose();
 
 						foundMemberDNs = foundDNs;
 
 						// Each nested group is cached under its own Name once its walk finishes.
 						m_GroupNamesToGroupMemberDNs.Add(group.Name, foundMemberDNs);
 					}
+				}
+				else
+				{
+					m_GroupNamesToGroupMemberDNs.TryGetValue(group.Name, out foundMemberDNs);
 				}
 			}
 
@@ -347,15 +355,17 @@ namespace Beldemex.Library
 		private static DirectoryEntry GetDEFromTrustedDomains(string adGuid)
 		{
 			DirectoryEntry entry = null;
-			Forest currentForest = Forest.GetCurrentForest();
-			foreach (TrustRelationshipInformation trustRelationshipInfo in currentForest.GetAllTrustRelationships())
+			using (Forest currentForest = Forest.GetCurrentForest())
 			{
-				if (trustRelationshipInfo.TrustDirection == TrustDirection.Outbound ||
-					trustRelationshipInfo.TrustDirection == TrustDirection.Bidirectional)
+				foreach (TrustRelationshipInformation trustRelationshipInfo in currentForest.GetAllTrustRelationships())
 				{
-					entry = GetDEFromDomain(adGuid, trustRelationshipInfo.TargetName);
-					if (entry != null)
-						break;
+					if (trustRelationshipInfo.TrustDirection == TrustDirection.Outbound ||
+						trustRelationshipInfo.TrustDirection == TrustDirection.Bidirectional)
+					{
+						entry = GetDEFromDomain(adGuid, trustRelationshipInfo.TargetName);
+						if (entry != null)
+							break;
+					}
 				}
 			}
 			return entry;

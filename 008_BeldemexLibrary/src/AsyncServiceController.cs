@@ -7,7 +7,7 @@ namespace Beldemex.Library
     /// <summary>
     /// Provides an asynchronous wrapper around the synchronous <see cref="ServiceController"/>.
     /// </summary>
-    public class AsyncServiceController
+    public class AsyncServiceController : IDisposable
     {
         #region Private Members
         private readonly ServiceController _serviceController;
@@ -140,6 +140,14 @@ namespace Beldemex.Library
         private void OnStatusChanged(ServiceControllerStatus status)
         {
             StatusChanged?.Invoke(status);
+        }
+
+        /// <summary>
+        /// Releases the wrapped <see cref="ServiceController"/> and its service manager handle.
+        /// </summary>
+        public void Dispose()
+        {
+            _serviceController.Dispose();
         }
     }
 }

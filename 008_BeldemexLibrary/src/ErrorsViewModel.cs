@@ -43,9 +43,9 @@ namespace Beldemex.Library
         /// <returns>The list of errors for the propertyName passed in.</returns>
         public IEnumerable GetErrors(string propertyName)
         {
-            // if no prop name gave, return all errors
+            // if no prop name gave, return all errors, one message after another
             if (string.IsNullOrEmpty(propertyName))
-                return _errors.Values;
+                return _errors.Values.SelectMany(propertyErrors => propertyErrors);
 
             List<string> errors;
             if (_errors.TryGetValue(propertyName, out errors))

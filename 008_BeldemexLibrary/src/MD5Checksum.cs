@@ -21,6 +21,7 @@ namespace Beldemex.Library
 			// Reads from the stream's current position to its end; the stream is not rewound or
 			// closed.
 			byte[] hash = md5.ComputeHash(stream);
+			md5.Dispose();
 
 			// step 2, convert byte array to hex string
 			StringBuilder sb = new StringBuilder(hash.Length * 2);

@@ -71,11 +71,13 @@ namespace Beldemex.Library
 				// against items already in the collection.
 				foreach (T item in range.Distinct())
 				{
+					bool added = false;
 					if (comparer != null)
 					{
 						if (Items.Contains(item, comparer) == false)
 						{
 							Items.Add(item);
+							added = true;
 						}
 					}
 					else
@@ -83,9 +85,11 @@ namespace Beldemex.Library
 						if (Items.Contains(item) == false)
 						{
 							Items.Add(item);
+							added = true;
 						}
 					}
-					if (item is INotifyPropertyChanged)
+					// Only an item that was added is tracked.
+					if (added && item is INotifyPropertyChanged)
 					{
 						(item as INotifyPropertyChanged).PropertyChanged += ItemPropertyChanged;
 					}
@@ -112,6 +116,13 @@ namespace Beldemex.Library
 			// achieve this where possible in preference to the 
 			// more heavy handed OnCollectionChanged(...NotifyCollectionChangedEventArgs.Reset)
 			// which requires a complete redraw of any bound collection controls
+			foreach (T item in Items)
+			{
+				if (item is INotifyPropertyChanged)
+				{
+					(item as INotifyPropertyChanged).PropertyChanged -= ItemPropertyChanged;
+				}
+			}
 			Items.Clear();
 
 			OnPropertyChanged(new PropertyChangedEventArgs("Count"));

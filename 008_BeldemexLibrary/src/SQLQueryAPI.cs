@@ -57,11 +57,12 @@ namespace Beldemex.Library
             // A failed logon throws nothing: no query runs and the caller gets an empty table.
             if (returnValue)
             {
-                // The usings dispose in reverse order, so impersonation is undone before the token
-                // handle is closed.
+                // RunImpersonated undoes the impersonation on this thread once the query has
+                // started, and the query's continuations carry it on whatever thread they resume.
+                // The token handle is closed after the identity made from it.
                 using (safeTokenHandle)
-                using (WindowsIdentity.Impersonate(safeTokenHandle.DangerousGetHandle()))
-                    return await PerformQueryAsync(query, connectionString);
+                using (var identity = new WindowsIdentity(safeTokenHandle.DangerousGetHandle()))
+                    return await WindowsIdentity.RunImpersonated(identity.AccessToken, () => PerformQueryAsync(query, connectionString));
             }
 
             return dt;
@@ -83,8 +84,8 @@ namespace Beldemex.Library
             if (logonReturnValue)
             {
                 using (safeTokenHandle)
-                using (WindowsIdentity.Impersonate(safeTokenHandle.DangerousGetHandle()))
-                    return await PerformScalarQueryAsync(query, connectionString);
+                using (var identity = new WindowsIdentity(safeTokenHandle.DangerousGetHandle()))
+                    return await WindowsIdentity.RunImpersonated(identity.AccessToken, () => PerformScalarQueryAsync(query, connectionString));
             }
 
             return returnValue;
@@ -103,8 +104,8 @@ namespace Beldemex.Library
             if (returnValue)
             {
                 using (safeTokenHandle)
-                using (WindowsIdentity.Impersonate(safeTokenHandle.DangerousGetHandle()))
-                    return await PerformNonQueryAsync(query, connectionString);
+                using (var identity = new WindowsIdentity(safeTokenHandle.DangerousGetHandle()))
+                    return await WindowsIdentity.RunImpersonated(identity.AccessToken, () => PerformNonQueryAsync(query, connectionString));
             }
 
             return 0;
@@ -139,8 +140,8 @@ namespace Beldemex.Library
             if (returnValue)
             {
                 using (safeTokenHandle)
-                using (WindowsIdentity.Impersonate(safeTokenHandle.DangerousGetHandle()))
-                    await action();
+                using (var identity = new WindowsIdentity(safeTokenHandle.DangerousGetHandle()))
+                    await WindowsIdentity.RunImpersonated(identity.AccessToken, action);
             }
         }
 

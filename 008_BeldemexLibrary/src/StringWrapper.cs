@@ -37,7 +37,7 @@ namespace Beldemex.Library
             var temp = PropertyChanged;
             if (temp != null)
             {
-                PropertyChanged(this, new PropertyChangedEventArgs(propertyName));
+                temp(this, new PropertyChangedEventArgs(propertyName));
             }
         }
     }

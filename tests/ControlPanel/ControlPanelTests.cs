@@ -67,6 +67,22 @@ namespace Beldemex.Tests.ControlPanel
         }
 
         [Fact]
+        public async Task TheInstallPathIsReadWithoutCreatingItsKey()
+        {
+            const string endpointClient = @"SOFTWARE\Beldemex\ScrewDrivers\Endpoint Client";
+            Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(endpointClient, false);
+
+            Assert.Equal(string.Empty, await Utilities.SDInstallPath());
+            Assert.Null(Microsoft.Win32.Registry.LocalMachine.OpenSubKey(endpointClient));
+
+            using (var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(endpointClient))
+            {
+                key.SetValue("InstallPath", @"C:\Program Files\Beldemex\Endpoint Client\");
+            }
+            Assert.Equal(@"C:\Program Files\Beldemex\Endpoint Client\", await Utilities.SDInstallPath());
+        }
+
+        [Fact]
         public async Task RegistrationPassesThePluginAndTheExitCodeDecides()
         {
             string program = Path.Combine(_folder, "install_ica.exe");

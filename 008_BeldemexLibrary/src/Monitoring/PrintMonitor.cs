@@ -1,4 +1,5 @@
 using System;
+using System.Security;
 using System.Text;
 using Beldemex.Library.WinApi.WinSpool;
 namespace Beldemex.Library.Monitoring
@@ -49,8 +50,8 @@ namespace Beldemex.Library.Monitoring
             if (string.IsNullOrEmpty(_printerName)) _printerName = null;
             _handlePrinter = WinSpool.GetPrinterHandle(_printerName);
             var flags = PRINTER_CHANGE_NOTIFICATIONS.PRINTER_CHANGE_ALL;
-            // These printer fields are the ones the spooler is asked to report. COMMENT, LOCATION
-            // and FRIENDLY_NAME are handled in CollectData but are not in this list.
+            // These printer fields are the ones the spooler is asked to report, each one handled
+            // in CollectData.
             var pnfields = new[]
             {
                 PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_SERVER_NAME,
@@ -58,6 +59,9 @@ namespace Beldemex.Library.Monitoring
                 PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_SHARE_NAME,
                 PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_PORT_NAME,
                 PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_DRIVER_NAME,
+                PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_COMMENT,
+                PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_LOCATION,
+                PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_FRIENDLY_NAME,
                 PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_DEVMODE,
                 PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_SEPFILE,
                 PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_PRINT_PROCESSOR,
@@ -142,18 +146,18 @@ namespace Beldemex.Library.Monitoring
                     Log.WriteInformation("PRINTER_NOTIFY_INFO discarded, requerying...");
                     buffer.Dispose();
                     // The refresh flag is set on optRefresh, which holds the same reference as
-                    // _pno if PRINTER_NOTIFY_OPTIONS is a class, so the change may carry into
-                    // later calls.
+                    // _pno, for this call only: its flags are put back afterwards.
                     var optRefresh = _pno;
+                    var previousFlags = optRefresh.Flags;
                     optRefresh.Flags = PRINTER_NOTIFY_OPTIONS_FLAGS.PRINTER_NOTIFY_OPTIONS_REFRESH;
                     retval = WinSpool.FindNextPrinterChangeNotification(WaitHandle, optRefresh, out buffer);
-                    // The buffer returned by the refresh call is read without the null or invalid
-                    // check applied to the first buffer.
-                    info = Marshaler<PRINTER_NOTIFY_INFO>.MarshalPtr(buffer.DangerousGetHandle());
+                    optRefresh.Flags = previousFlags;
+                    // A refresh that returns no valid buffer leaves no records to read.
+                    info = (buffer != null) && (!buffer.IsInvalid) ? Marshaler<PRINTER_NOTIFY_INFO>.MarshalPtr(buffer.DangerousGetHandle()) : null;
                 }
                 // Records are read from the live native buffer, so this must happen before the
                 // buffer is released.
-                datas = info.GetNotifyInfoDatas(buffer.DangerousGetHandle());
+                datas = info?.GetNotifyInfoDatas(buffer.DangerousGetHandle()) ?? new PRINTER_NOTIFY_INFO_DATA[0];
                 // Argument 0 is the element name, 1 is the value and 2 is the Id from the spooler.
                 // For a job, Id is the job id. For example, "printerName", "P1", 7 gives
                 // <printerName id="7">P1</printerName>.
@@ -169,25 +173,25 @@ namespace Beldemex.Library.Monitoring
                                 switch (data.PrinterField)
                                 {
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_SERVER_NAME:
-                                        prnData.AppendFormat(tmpl, "serverName", data.StringValue, data.Id);
+                                        prnData.AppendFormat(tmpl, "serverName", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_PRINTER_NAME:
-                                        prnData.AppendFormat(tmpl, "printerName", data.StringValue, data.Id);
+                                        prnData.AppendFormat(tmpl, "printerName", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_SHARE_NAME:
-                                        prnData.AppendFormat(tmpl, "shareName", data.StringValue, data.Id);
+                                        prnData.AppendFormat(tmpl, "shareName", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_PORT_NAME:
-                                        prnData.AppendFormat(tmpl, "portName", data.StringValue, data.Id);
+                                        prnData.AppendFormat(tmpl, "portName", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_DRIVER_NAME:
-                                        prnData.AppendFormat(tmpl, "driverName", data.StringValue, data.Id);
+                                        prnData.AppendFormat(tmpl, "driverName", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_COMMENT:
-                                        prnData.AppendFormat(tmpl, "comment", data.StringValue, data.Id);
+                                        prnData.AppendFormat(tmpl, "comment", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_LOCATION:
-                                        prnData.AppendFormat(tmpl, "location", data.StringValue, data.Id);
+                                        prnData.AppendFormat(tmpl, "location", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_DEVMODE:
                                         {
@@ -201,7 +205,7 @@ namespace Beldemex.Library.Monitoring
                                             prnData.AppendFormat("<{0}>{1}</{0}>", "color", dm.Color);
                                             prnData.AppendFormat("<{0}>{1}</{0}>", "copies", dm.Copies);
                                             prnData.AppendFormat("<{0}>{1}</{0}>", "defaultSource", dm.DefaultSource);
-                                            prnData.AppendFormat("<{0}>{1}</{0}>", "deviceName", dm.DeviceName);
+                                            prnData.AppendFormat("<{0}>{1}</{0}>", "deviceName", SecurityElement.Escape(dm.DeviceName));
                                             prnData.AppendFormat("<{0}>{1}</{0}>", "displayFlags", dm.DisplayFlags);
                                             prnData.AppendFormat("<{0}>{1}</{0}>", "displayFrequency", dm.DisplayFrequency);
                                             prnData.AppendFormat("<{0}>{1}</{0}>", "ditherType", dm.DitherType);
@@ -209,7 +213,7 @@ namespace Beldemex.Library.Monitoring
                                             prnData.AppendFormat("<{0}>{1}</{0}>", "driverVersion", dm.DriverVersion);
                                             prnData.AppendFormat("<{0}>{1}</{0}>", "duplex", dm.Duplex);
                                             prnData.AppendFormat("<{0}>{1}</{0}>", "fields", dm.Fields);
-                                            prnData.AppendFormat("<{0}>{1}</{0}>", "formName", dm.FormName);
+                                            prnData.AppendFormat("<{0}>{1}</{0}>", "formName", SecurityElement.Escape(dm.FormName));
                                             prnData.AppendFormat("<{0}>{1}</{0}>", "icmIntent", dm.ICMIntent);
                                             prnData.AppendFormat("<{0}>{1}</{0}>", "icmMethod", dm.ICMMethod);
                                             prnData.AppendFormat("<{0}>{1}</{0}>", "logPixels", dm.LogPixels);
@@ -232,16 +236,16 @@ namespace Beldemex.Library.Monitoring
                                         }
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_SEPFILE:
-                                        prnData.AppendFormat(tmpl, "seperatorFile", data.StringValue, data.Id);
+                                        prnData.AppendFormat(tmpl, "seperatorFile", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_PRINT_PROCESSOR:
-                                        prnData.AppendFormat(tmpl, "printProcessor", data.StringValue, data.Id);
+                                        prnData.AppendFormat(tmpl, "printProcessor", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_PARAMETERS:
-                                        prnData.AppendFormat(tmpl, "parameters", data.StringValue, data.Id);
+                                        prnData.AppendFormat(tmpl, "parameters", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_DATATYPE:
-                                        prnData.AppendFormat(tmpl, "datatype", data.StringValue, data.Id);
+                                        prnData.AppendFormat(tmpl, "datatype", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_SECURITY_DESCRIPTOR:
                                         // Only the address of the native data is recorded here, as
@@ -271,7 +275,7 @@ namespace Beldemex.Library.Monitoring
                                         prnData.AppendFormat(tmpl, "status", (PRINTER_STATUS)data.IntValue, data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_STATUS_STRING:
-                                        prnData.AppendFormat(tmpl, "statusString", data.StringValue, data.Id);
+                                        prnData.AppendFormat(tmpl, "statusString", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_CJOBS:
                                         prnData.AppendFormat(tmpl, "jobCount", data.IntValue, data.Id);
@@ -297,7 +301,7 @@ namespace Beldemex.Library.Monitoring
                                         prnData.AppendFormat(tmpl, "objectGUID", "0x" + data.NotifyData.Data.pBuf.ToString("x"), data.Id);
                                         break;
                                     case PRINTER_NOTIFY_FIELDS.PRINTER_NOTIFY_FIELD_FRIENDLY_NAME:
-                                        prnData.AppendFormat(tmpl, "friendlyName", data.StringValue, data.Id);
+                                        prnData.AppendFormat(tmpl, "friendlyName", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     // Fields not handled here are skipped without a trace.
                                     default:
@@ -310,31 +314,31 @@ namespace Beldemex.Library.Monitoring
                                 switch (data.JobField)
                                 {
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_PRINTER_NAME:
-                                        jobData.AppendFormat(tmpl, "printerName", data.StringValue, data.Id);
+                                        jobData.AppendFormat(tmpl, "printerName", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_MACHINE_NAME:
-                                        jobData.AppendFormat(tmpl, "machineName", data.StringValue, data.Id);
+                                        jobData.AppendFormat(tmpl, "machineName", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_PORT_NAME:
-                                        jobData.AppendFormat(tmpl, "portName", data.StringValue, data.Id);
+                                        jobData.AppendFormat(tmpl, "portName", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_USER_NAME:
-                                        jobData.AppendFormat(tmpl, "userName", data.StringValue, data.Id);
+                                        jobData.AppendFormat(tmpl, "userName", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_NOTIFY_NAME:
-                                        jobData.AppendFormat(tmpl, "notifyName", data.StringValue, data.Id);
+                                        jobData.AppendFormat(tmpl, "notifyName", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_DATATYPE:
-                                        jobData.AppendFormat(tmpl, "dataType", data.StringValue, data.Id);
+                                        jobData.AppendFormat(tmpl, "dataType", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_PRINT_PROCESSOR:
-                                        jobData.AppendFormat(tmpl, "printProcessor", data.StringValue, data.Id);
+                                        jobData.AppendFormat(tmpl, "printProcessor", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_PARAMETERS:
-                                        jobData.AppendFormat(tmpl, "parameters", data.StringValue, data.Id);
+                                        jobData.AppendFormat(tmpl, "parameters", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_DRIVER_NAME:
-                                        jobData.AppendFormat(tmpl, "driverName", data.StringValue, data.Id);
+                                        jobData.AppendFormat(tmpl, "driverName", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_DEVMODE:
                                         {
@@ -345,7 +349,7 @@ namespace Beldemex.Library.Monitoring
                                             jobData.AppendFormat("<{0}>{1}</{0}>", "color", dm.Color);
                                             jobData.AppendFormat("<{0}>{1}</{0}>", "copies", dm.Copies);
                                             jobData.AppendFormat("<{0}>{1}</{0}>", "defaultSource", dm.DefaultSource);
-                                            jobData.AppendFormat("<{0}>{1}</{0}>", "deviceName", dm.DeviceName);
+                                            jobData.AppendFormat("<{0}>{1}</{0}>", "deviceName", SecurityElement.Escape(dm.DeviceName));
                                             jobData.AppendFormat("<{0}>{1}</{0}>", "displayFlags", dm.DisplayFlags);
                                             jobData.AppendFormat("<{0}>{1}</{0}>", "displayFrequency", dm.DisplayFrequency);
                                             jobData.AppendFormat("<{0}>{1}</{0}>", "ditherType", dm.DitherType);
@@ -353,7 +357,7 @@ namespace Beldemex.Library.Monitoring
                                             jobData.AppendFormat("<{0}>{1}</{0}>", "driverVersion", dm.DriverVersion);
                                             jobData.AppendFormat("<{0}>{1}</{0}>", "duplex", dm.Duplex);
                                             jobData.AppendFormat("<{0}>{1}</{0}>", "fields", dm.Fields);
-                                            jobData.AppendFormat("<{0}>{1}</{0}>", "formName", dm.FormName);
+                                            jobData.AppendFormat("<{0}>{1}</{0}>", "formName", SecurityElement.Escape(dm.FormName));
                                             jobData.AppendFormat("<{0}>{1}</{0}>", "icmIntent", dm.ICMIntent);
                                             jobData.AppendFormat("<{0}>{1}</{0}>", "icmMethod", dm.ICMMethod);
                                             jobData.AppendFormat("<{0}>{1}</{0}>", "logPixels", dm.LogPixels);
@@ -379,13 +383,13 @@ namespace Beldemex.Library.Monitoring
                                         jobData.AppendFormat(tmpl, "status", (JOB_STATUS)data.IntValue, data.Id);
                                         break;
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_STATUS_STRING:
-                                        jobData.AppendFormat(tmpl, "statusString", data.StringValue, data.Id);
+                                        jobData.AppendFormat(tmpl, "statusString", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_SECURITY_DESCRIPTOR:
                                         jobData.AppendFormat(tmpl, "securityDescriptor", "0x" + data.NotifyData.Data.pBuf.ToString("x"), data.Id);
                                         break;
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_DOCUMENT:
-                                        jobData.AppendFormat(tmpl, "document", data.StringValue, data.Id);
+                                        jobData.AppendFormat(tmpl, "document", SecurityElement.Escape(data.StringValue), data.Id);
                                         break;
                                     case JOB_NOTIFY_FIELDS.JOB_NOTIFY_FIELD_PRIORITY:
                                         jobData.AppendFormat(tmpl, "priority", data.IntValue, data.Id);
@@ -430,6 +434,8 @@ namespace Beldemex.Library.Monitoring
                             break;
                     }
                 }
+                // Every record has been read, so the native buffer can go.
+                buffer?.Dispose();
             }
             // Events are raised only when at least one change bit is set. One notification can
             // carry several bits, such as a job being added and written, and each matching event
@@ -438,9 +444,8 @@ namespace Beldemex.Library.Monitoring
             {
                 // The XML is built whether or not the buffer held data, so an empty or discarded
                 // buffer yields empty printer and job elements, e.g.
-                // "<printEvent><printer></printer><job></job></printEvent>". Values are inserted
-                // unescaped, so a name with "<" or "&" produces text that an XML parser will
-                // reject.
+                // "<printEvent><printer></printer><job></job></printEvent>". Text values are
+                // escaped, so a name with "<" or "&" stays text.
                 var eventData = string.Format("<printEvent><printer>{0}</printer><job>{1}</job></printEvent>", prnData.ToString(), jobData.ToString());
                 if (GetServerChange(retval, PRINTER_CHANGE_NOTIFICATIONS.PRINTER_CHANGE_ADD_PRINTER)) OnPrinterAdded(eventData);
                 if (GetServerChange(retval, PRINTER_CHANGE_NOTIFICATIONS.PRINTER_CHANGE_SET_PRINTER)) OnPrinterSet(eventData);
@@ -500,8 +505,8 @@ namespace Beldemex.Library.Monitoring
 
         #region IDisposable Members
         /// <summary>
-        /// Frees the notify options and closes the change notification only when disposing is true.
-        /// The base Dispose always runs, even if the cleanup throws.
+        /// Frees the notify options and closes the change notification and the printer handle only
+        /// when disposing is true. The base Dispose always runs, even if the cleanup throws.
         /// </summary>
         protected override void Dispose(bool disposing)
         {
@@ -513,9 +518,12 @@ namespace Beldemex.Library.Monitoring
                     {
                         if (_pno != null) _pno.Dispose();
                         if (WaitHandle != null) WinSpool.FindClosePrinterChangeNotification(WaitHandle);
-                        // The printer handle is not closed here. Only the reference is dropped, so
-                        // it is left to the safe handle's finalizer.
-                        if (_handlePrinter != null) _handlePrinter = null;
+                        // The printer handle is closed after the notification that uses it.
+                        if (_handlePrinter != null)
+                        {
+                            _handlePrinter.Dispose();
+                            _handlePrinter = null;
+                        }
                     }
                     _disposed = true;
                 }

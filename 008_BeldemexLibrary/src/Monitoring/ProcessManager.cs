@@ -63,8 +63,8 @@ namespace Beldemex.Library.Monitoring
         public ProcessManager(int processId, string processName)
         {
             // A process that cannot be opened does not fail construction, since the Handle getter
-            // opens with throwException false. When the open succeeds, the handle stays open
-            // afterwards until CloseHandle or Dispose.
+            // opens with throwException false. When the open succeeds, the handle is closed again
+            // at the end, so it is kept open only while the manager is queried.
             _pid = processId;
 
             // Initialized the current snapshot -- requires at a
@@ -105,6 +105,8 @@ namespace Beldemex.Library.Monitoring
 
             // Initialize session id
             _snapshot.SessionID = (int)Kernel32.GetSessionId((uint)processId);
+
+            CloseHandle();
         }
         #endregion
 

@@ -102,8 +102,8 @@ namespace Beldemex.Library.Monitoring
                             }
                             else
                             {
-                                // The writer lock is taken only when the dictionary gains an
-                                // entry, and then held for the rest of the pass.
+                                // The writer lock is taken before the dictionary is first
+                                // written, and then held for the rest of the pass.
                                 if (!rwl.IsWriterLockHeld)
                                 {
                                     rwl.AcquireWriterLock(Timeout.Infinite);
@@ -124,6 +124,10 @@ namespace Beldemex.Library.Monitoring
                             // Intentionally updating outside the if-else clause,
                             // in response to bug #15122.
                             pm.UpdateVolatileNumbers(currentServerTime, systemPeriodTicks, process);
+                            if (!rwl.IsWriterLockHeld)
+                            {
+                                rwl.AcquireWriterLock(Timeout.Infinite);
+                            }
                             processManagers[pid] = pm;
                         }
 

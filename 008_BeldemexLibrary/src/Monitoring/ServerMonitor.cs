@@ -29,8 +29,9 @@ namespace Beldemex.Library.Monitoring
         public ServerSnapshot CurrentSnapshot { get { return _currentSnapshot; } }
 
         /// <summary>
-        /// Each pass builds a new ServerSnapshot, so no field carries over from the previous pass.
-        /// CurrentSnapshot returns a copy, since the snapshot is a value type.
+        /// Each pass builds a new ServerSnapshot, so only the session count, which a failed read
+        /// keeps, carries over from the previous pass. CurrentSnapshot returns a copy, since the
+        /// snapshot is a value type.
         /// </summary>
         protected override void CollectData(bool explicitlyCalled)
         {
@@ -41,7 +42,7 @@ namespace Beldemex.Library.Monitoring
                 try
                 {
                     _isUpdating = true;
-                    _currentSnapshot = new ServerSnapshot();
+                    _currentSnapshot = new ServerSnapshot() { SessionCount = _currentSnapshot.SessionCount };
                     GetSystemInformation();
                     GetWinStationLoadInformation();
                     GetProcessorAndSystemTimes();

@@ -50,7 +50,16 @@ namespace Beldemex.Library.NamedPipes {
 		/// </summary>
 		public byte[] ReadMessage(bool includeMessageLength) {
 			byte[] msgLenBuffer = new byte[4];
-			this.Read(msgLenBuffer, 0, msgLenBuffer.Length);
+			// The prefix can arrive in pieces too; a pipe that closes before all 4 bytes is an end
+			// of stream, not a message.
+			int lengthRead = 0;
+			while( lengthRead < msgLenBuffer.Length ) {
+				int read = this.Read(msgLenBuffer, lengthRead, msgLenBuffer.Length - lengthRead);
+				if( read <= 0 ) {
+					throw new EndOfStreamException("The pipe closed before the message length was read.");
+				}
+				lengthRead += read;
+			}
 			int msgLen = BitConverter.ToInt32(msgLenBuffer, 0);
 
 			int lengthOffset = includeMessageLength ? msgLenBuffer.Length : 0;

@@ -32,11 +32,12 @@ namespace Beldemex.Library.Query {
 				connection.ConnectionString = _connectionString;
 				await Task.Run(() => connection.OpenAsync());
 
-				DbCommand command = _dbProvider.CreateCommand();
-				command.CommandText = _query;
-				command.Connection = connection;
+				using (DbCommand command = _dbProvider.CreateCommand()) {
+					command.CommandText = _query;
+					command.Connection = connection;
 
-				result = await GetQueryResultAsync(command);
+					result = await GetQueryResultAsync(command);
+				}
 			}
 
 			return result;

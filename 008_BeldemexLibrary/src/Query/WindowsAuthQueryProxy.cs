@@ -58,18 +58,20 @@ namespace Beldemex.Library.Query {
 			if( index >= 0 ) {
 				// Have UPN which org+username
 				string _username = username;
-				PrincipalContext context = new PrincipalContext(ContextType.Domain);
-				_username = _username.Substring(0, index);
-				// Determine the identity of the user.
-				UserPrincipal userPrincipal = UserPrincipal.FindByIdentity(context, _username);
-				if (userPrincipal != null) {
-					// must find the domain that the user belongs to...so user can login without specifying <domain>\<username>
-					// crazy, but you can do it with .net, via the sid property of the UserPrincipal
-					string dom = userPrincipal.Sid.Translate(typeof(NTAccount)).ToString();
-					index = dom.IndexOf('\\');
-					if( index >= 0 ) {
-						result = dom.Substring(0, index);
-						username = dom.Substring(index + 1);
+				using (PrincipalContext context = new PrincipalContext(ContextType.Domain)) {
+					_username = _username.Substring(0, index);
+					// Determine the identity of the user.
+					using (UserPrincipal userPrincipal = UserPrincipal.FindByIdentity(context, _username)) {
+						if (userPrincipal != null) {
+							// must find the domain that the user belongs to...so user can login without specifying <domain>\<username>
+							// crazy, but you can do it with .net, via the sid property of the UserPrincipal
+							string dom = userPrincipal.Sid.Translate(typeof(NTAccount)).ToString();
+							index = dom.IndexOf('\\');
+							if( index >= 0 ) {
+								result = dom.Substring(0, index);
+								username = dom.Substring(index + 1);
+							}
+						}
 					}
 				}
 			}

@@ -196,10 +196,10 @@ namespace Beldemex.Library.RegistryAccess
             string sIntallPath = string.Empty;
             try
             {
-                // CreateSubKey opens the key for writing and creates it if it is absent, so
-                // reading the path needs write access to the machine hive.
+                // Opened for reading only, so a standard user can read the path and a missing key
+                // is not created.
                 rkSubKey = await Task.Run(() =>
-                    Microsoft.Win32.Registry.LocalMachine.CreateSubKey(
+                    Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
                         @"SOFTWARE\Beldemex\ScrewDrivers\Endpoint Client"));
 
                 if (rkSubKey != null)
@@ -213,6 +213,10 @@ namespace Beldemex.Library.RegistryAccess
             catch (Exception ex)
             {
                 ShowError(ex.Message);
+            }
+            finally
+            {
+                rkSubKey?.Close();
             }
 
             return sIntallPath;
@@ -238,8 +242,9 @@ namespace Beldemex.Library.RegistryAccess
             string sVersion = string.Empty;
             try
             {
+                // Opened for reading only, as SDInstallPath does.
                 rkSubKey = await Task.Run(() =>
-                    Microsoft.Win32.Registry.LocalMachine.CreateSubKey(
+                    Microsoft.Win32.Registry.LocalMachine.OpenSubKey(
                         @"SOFTWARE\Beldemex\Common\"));
 
                 if (rkSubKey != null)
@@ -251,6 +256,10 @@ namespace Beldemex.Library.RegistryAccess
             catch (Exception ex)
             {
                 ShowError(ex.Message);
+            }
+            finally
+            {
+                rkSubKey?.Close();
             }
 
             return sVersion;

@@ -71,7 +71,8 @@ namespace Beldemex.Library.RegistryAccess.Scanning
             RegistryKey profileKey = null;
             try
             {
-                profileKey = await Utilities.CreateSubKeyAsync($"{REG_KEY_SCAN_SERVER_PROFILES_ROOT}\\{profileId}", true, false);
+                // Opened, not created, so an id with no stored profile gives null and leaves no key.
+                profileKey = await Task.Run(() => Registry.LocalMachine.OpenSubKey($"{REG_KEY_SCAN_SERVER_PROFILES_ROOT}\\{profileId}"));
                 if (profileKey != null)
                 {
                     // IsDirty is cleared because the object now matches what is stored.

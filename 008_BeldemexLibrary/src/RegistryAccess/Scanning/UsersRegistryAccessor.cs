@@ -111,6 +111,10 @@ namespace Beldemex.Library.RegistryAccess.Scanning {
 		private async Task<IEnumerable<ServerScanner>> ReadAllScannersAsync(User user) {
 			List<ServerScanner> clients = new List<ServerScanner>();
 			RegistryKey userKey = null;
+			// Without a scanner name the path would be Sessions itself, whose subkeys are users.
+			if (string.IsNullOrEmpty(user.ScannerIdName)) {
+				return clients;
+			}
 			try {
 				// This path is Sessions\<ScannerIdName>, beside the user keys rather than under
 				// this user's own key. Each of its subkeys is read as one scanner.
