@@ -8,7 +8,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.ComponentModel;
 using System.Globalization;
-using System.Text.RegularExpressions;
 
 namespace Custom_Controls
 {
@@ -364,10 +363,9 @@ namespace Custom_Controls
         /// <returns>Returns if the ip address string is a valid ip address</returns>
         private bool IsIPValid(string ip)
         {
-            // Blank positions hold no digit, so their spaces are dropped before parsing, and an
-            // octet of blanks alone counts as 0. At least one '-' is required, and parts after
-            // the second are ignored.
-            ip = Regex.Replace(ip, "[ 0-9]+", m => m.Value.Trim().Length == 0 ? "0" : m.Value.Replace(" ", string.Empty));
+            // Blanks are read as in a single address box. At least one '-' is required, and parts
+            // after the second are ignored.
+            ip = IPAddressFormatter.ReadBlanksAsNoDigit(ip);
             string[] ipArray = ip.Split('-');
             return ipArray.Length > 1 && IPAddress.TryParse(ipArray[0], out _) && IPAddress.TryParse(ipArray[1], out _) ? true : false;
         }

@@ -417,12 +417,19 @@ namespace Custom_Controls
 
         private bool IsIPValid(string ip)
         {
-            // Blank positions hold no digit, so their spaces are dropped; a field of blanks alone
-            // counts as 0.
-            ip = Regex.Replace(ip, "[ 0-9]+", m => m.Value.Trim().Length == 0 ? "0" : m.Value.Replace(" ", string.Empty));
+            ip = ReadBlanksAsNoDigit(ip);
 
             IPAddress address;
             return IPAddress.TryParse(ip, out address);
+        }
+
+        /// <summary>
+        /// Blank positions hold no digit, so their spaces are dropped; a field of blanks alone
+        /// counts as 0. The range box reads its two addresses the same way.
+        /// </summary>
+        internal static string ReadBlanksAsNoDigit(string ip)
+        {
+            return Regex.Replace(ip, "[ 0-9]+", m => m.Value.Trim().Length == 0 ? "0" : m.Value.Replace(" ", string.Empty));
         }
 
         private bool IsHundredsColumn(int pos)
