@@ -142,8 +142,7 @@ namespace EndpointClientTray
             }
             catch (Exception e)
             {
-                string text = AppResources.ExceptionRegistryLoad + e.Message;
-                MessageBox.Show(text, AppResources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(AppResources.ExceptionRegistryLoad + e.Message, AppResources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
             return success;
@@ -177,13 +176,13 @@ namespace EndpointClientTray
         /// session. Other text is job status, shown only when JobMessages is set. _lastMessage
         /// keeps the text for a later click on the Printing notification.
         /// </summary>
-        private void ReceiveString(String obj)
+        private void ReceiveString(string message)
         {
-            if (obj.Contains("Gateway service offline"))
+            if (message.Contains("Gateway service offline"))
             {
-                _lastMessage = obj;
-                SendMessage(obj);
-                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.GatewayOffline, obj, NOTIFICATION_TIMEOUT));
+                _lastMessage = message;
+                SendMessage(message);
+                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.GatewayOffline, message, NOTIFICATION_TIMEOUT));
                 // The offline notification goes out first; this thread then pauses 5 s before
                 // Disconnect, on the UI thread that owns the menu, posts its login-required
                 // notification.
@@ -192,9 +191,9 @@ namespace EndpointClientTray
             }
             else if (_registryTCPSettings.JobMessages)
             {
-                _lastMessage = obj;
-                SendMessage(obj);
-                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.Printing, obj, NOTIFICATION_TIMEOUT));
+                _lastMessage = message;
+                SendMessage(message);
+                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.Printing, message, NOTIFICATION_TIMEOUT));
             }
         }
 
@@ -215,7 +214,7 @@ namespace EndpointClientTray
         /// </summary>
         private async void ProgramModeCheck()
         {
-            if(await LoadSettingsAsync() == true)
+            if(await LoadSettingsAsync())
             {
                 if(_registryTCPSettings.ProgramMode == RegistryTCPSettings.eProgramMode.None)
                 {
@@ -251,11 +250,9 @@ namespace EndpointClientTray
         /// </summary>
         public async Task<bool> Connect(RegistryTCPSettings registryTCPSettings)
         {
-            bool success = false;
-
             SendMessage("Connect");
 
-            GatewayData gwd = new GatewayData
+            GatewayData gatewayData = new GatewayData
             {
                 ServerAddress = registryTCPSettings.ServerAddress,
                 ServerPort = registryTCPSettings.ServerPort,
@@ -266,7 +263,7 @@ namespace EndpointClientTray
                 DeviceIP = IPUtility.GetOurIP()
             };
 
-            await Task.Run(() => success = EndpointDLL.ConnectToGateway(registryTCPSettings.ProgramMode, gwd));
+            bool success = await Task.Run(() => EndpointDLL.ConnectToGateway(registryTCPSettings.ProgramMode, gatewayData));
 
             if (success)
             {
@@ -349,10 +346,8 @@ namespace EndpointClientTray
 
         private void SendMessage(string message)
         {
-            string wholeMessage = "App: ";
-            wholeMessage += message;
             // Logs with the current ProgramMode, so settings must be loaded first.
-            EndpointDLL.LogMessage(_registryTCPSettings.ProgramMode, wholeMessage);
+            EndpointDLL.LogMessage(_registryTCPSettings.ProgramMode, "App: " + message);
         }
 
         private void LoginItem_Click(object sender, EventArgs e)
@@ -437,8 +432,7 @@ namespace EndpointClientTray
             }
             else
             {
-                string text = AppResources.UnableToLocate + proc.StartInfo.FileName;
-                MessageBox.Show(text, AppResources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(AppResources.UnableToLocate + proc.StartInfo.FileName, AppResources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
             }
             proc.Dispose();
         }
@@ -447,9 +441,8 @@ namespace EndpointClientTray
         {
             // The first line of the message is taken as the printer name. An empty first line
             // opens nothing.
-            string[] test = message.Split('\n');
-            int printingInd = 0;
-            if (!string.IsNullOrEmpty(test[printingInd]))
+            string[] messageParts = message.Split('\n');
+            if (!string.IsNullOrEmpty(messageParts[0]))
             {
                 Process proc = new Process();
                 proc.StartInfo.UseShellExecute = true;
@@ -459,7 +452,7 @@ namespace EndpointClientTray
                 // the name so it stays one quoted argument.
                 proc.StartInfo.Arguments = @"printui.dll,PrintUIEntry /o /n ";
                 proc.StartInfo.Arguments += "\"";
-                proc.StartInfo.Arguments += test[printingInd].Replace("\"", "");
+                proc.StartInfo.Arguments += messageParts[0].Replace("\"", "");
                 proc.StartInfo.Arguments += "\"";
 
                 proc.Start();

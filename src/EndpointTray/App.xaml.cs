@@ -176,13 +176,13 @@ namespace EndpointClientTray
         /// notice opens the queue named in the latest one. The pipe is served from the constructor,
         /// before OnStartup loads the settings; until then no notice is shown.
         /// </summary>
-        private void ReceiveString(string obj)
+        private void ReceiveString(string message)
         {
             if (_registryTCPSettings != null && _registryTCPSettings.JobMessages)
             {
-                _lastMessage = obj;
-                SendMessage(obj);
-                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.Printing, obj, NOTIFICATION_TIMEOUT));
+                _lastMessage = message;
+                SendMessage(message);
+                _systemTrayIcon.SendNotification(new Notification<ApplicationNotificationType>(AppResources.Company, ApplicationNotificationType.Printing, message, NOTIFICATION_TIMEOUT));
             }
         }
 
@@ -205,18 +205,18 @@ namespace EndpointClientTray
 
             // The settings are copied into the fixed-buffer structure that the native connect call
             // expects.
-            GatewayData gwd = new GatewayData();
-            gwd.ServerAddress = registryTCPSettings.ServerAddress;
-            gwd.ServerPort = registryTCPSettings.ServerPort;
-            gwd.UserDomain = registryTCPSettings.UserDomain;
-            gwd.UserName = registryTCPSettings.UserName;
-            gwd.UserPassword = registryTCPSettings.UserPassword;
-            gwd.DeviceName = DnsUtility.GetHostName();
-            gwd.DeviceIP = IPUtility.GetOurIP();
+            GatewayData gatewayData = new GatewayData();
+            gatewayData.ServerAddress = registryTCPSettings.ServerAddress;
+            gatewayData.ServerPort = registryTCPSettings.ServerPort;
+            gatewayData.UserDomain = registryTCPSettings.UserDomain;
+            gatewayData.UserName = registryTCPSettings.UserName;
+            gatewayData.UserPassword = registryTCPSettings.UserPassword;
+            gatewayData.DeviceName = DnsUtility.GetHostName();
+            gatewayData.DeviceIP = IPUtility.GetOurIP();
 
             // Task.Run moves the blocking native call off the calling thread, so the dialog stays
             // responsive when Connect is called from its button.
-            bool success = await Task.Run(() => EndpointDLL.ConnectToGateway(gwd));
+            bool success = await Task.Run(() => EndpointDLL.ConnectToGateway(gatewayData));
 
             // On failure the menu and status are left as they were; the caller reports the
             // failure.
@@ -354,39 +354,38 @@ namespace EndpointClientTray
 
         private void ShowSettings()
         {
-            var proc1 = new Process();
+            var process = new Process();
             // Show gateway settings
             string settingsPath = _registryTCPSettings.InstallPath.Replace("Endpoint Client", "Common");
-            proc1.StartInfo.WorkingDirectory = settingsPath;
-            proc1.StartInfo.FileName = settingsPath + "ScrewDrivers Endpoint Client.exe";
-            if (File.Exists(proc1.StartInfo.FileName))
-                proc1.Start();
+            process.StartInfo.WorkingDirectory = settingsPath;
+            process.StartInfo.FileName = settingsPath + "ScrewDrivers Endpoint Client.exe";
+            if (File.Exists(process.StartInfo.FileName))
+                process.Start();
             else
-                MessageBox.Show(AppResources.UnableToLocate + proc1.StartInfo.FileName, AppResources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
-            proc1.Dispose();
+                MessageBox.Show(AppResources.UnableToLocate + process.StartInfo.FileName, AppResources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
+            process.Dispose();
         }
 
         private void ShowWhatsPrinting(string message)
         {
             // The first line of the message holds the printer name.
             string[] messageParts = message.Split('\n');
-            int namePart = 0;
             // Split always returns at least one element, so index 0 exists. An empty first line
             // opens nothing.
-            if (!string.IsNullOrEmpty(messageParts[namePart]))
+            if (!string.IsNullOrEmpty(messageParts[0]))
             {
-                var proc1 = new Process();
-                proc1.StartInfo.UseShellExecute = true;
-                proc1.StartInfo.WorkingDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.System);
-                proc1.StartInfo.FileName = proc1.StartInfo.WorkingDirectory + @"\rundll32.exe";
+                var process = new Process();
+                process.StartInfo.UseShellExecute = true;
+                process.StartInfo.WorkingDirectory = System.Environment.GetFolderPath(System.Environment.SpecialFolder.System);
+                process.StartInfo.FileName = process.StartInfo.WorkingDirectory + @"\rundll32.exe";
                 // PrintUIEntry /o opens the queue of the printer named by /n.
-                proc1.StartInfo.Arguments = "printui.dll,PrintUIEntry /o /n \"";
+                process.StartInfo.Arguments = "printui.dll,PrintUIEntry /o /n \"";
                 // Quotes are stripped so the name cannot end the quoted argument early. For
                 // example, "Front Desk\nJob 3" gives /n "Front Desk".
-                proc1.StartInfo.Arguments += messageParts[namePart].Replace("\"", "");
-                proc1.StartInfo.Arguments += "\"";
-                proc1.Start();
-                proc1.Dispose();
+                process.StartInfo.Arguments += messageParts[0].Replace("\"", "");
+                process.StartInfo.Arguments += "\"";
+                process.Start();
+                process.Dispose();
             }
         }
         #endregion

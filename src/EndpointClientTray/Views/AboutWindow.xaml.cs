@@ -22,8 +22,7 @@ namespace EndpointClientTray.Views
             {
                 regKey = @"Software\Beldemex\ScrewDrivers\Scanning Client";
             }
-            string regVersion = @"Version";
-            VersionViewModel = new VersionViewModel(regKey, regVersion);
+            VersionViewModel = new VersionViewModel(regKey, "Version");
             // Bindings in the XAML resolve against this window's own properties, which are set
             // by now.
             DataContext = this;

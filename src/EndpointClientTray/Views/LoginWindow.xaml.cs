@@ -29,7 +29,7 @@ namespace EndpointClientTray.Views
 
             // Single-entry lists stay at index 0, and comboBoxPM_SelectionChanged ignores them.
             ProgramModeList = new List<string>();
-            int newIdx = 0;
+            int selectedIndex = 0;
             if(RegistryTCPSettings.InstalledProgramMode == RegistryTCPSettings.eProgramMode.Endpoint)
             {
                 ProgramModeList.Add(Properties.Resources.ContextMenuEndpoint);
@@ -46,14 +46,14 @@ namespace EndpointClientTray.Views
                 // The index is ProgramMode minus one, matching the plus one in
                 // comboBoxPM_SelectionChanged. For example, index 2 is (eProgramMode)3, which this
                 // list puts at Both.
-                newIdx = (int)(registryTCPSettings.ProgramMode) - 1;
+                selectedIndex = (int)(registryTCPSettings.ProgramMode) - 1;
             }
             else
             {
                 ProgramModeList.Add("Invalid");
             }
             comboBoxPM.ItemsSource = ProgramModeList;
-            comboBoxPM.SelectedIndex = newIdx;
+            comboBoxPM.SelectedIndex = selectedIndex;
             UpdatePasswordDisplay(registryTCPSettings.UserPassword);
         }
 
@@ -84,14 +84,13 @@ namespace EndpointClientTray.Views
                     }
                     catch (System.Exception ex)
                     {
-                        string text = Properties.Resources.ExceptionRegistrySave + ex.Message;
-                        MessageBox.Show(text, Properties.Resources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
+                        MessageBox.Show(Properties.Resources.ExceptionRegistrySave + ex.Message, Properties.Resources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
                     }
                 }
 
                 // Without remembering, the credentials are blanked in the shared settings object
                 // and in storage after the connection has used them.
-                if (RegistryTCPSettings.RememberCredentials == false)
+                if (!RegistryTCPSettings.RememberCredentials)
                 {
                     RegistryTCPSettings.UserDomain = "";
                     RegistryTCPSettings.UserName = "";
@@ -106,8 +105,7 @@ namespace EndpointClientTray.Views
                     }
                     catch (System.Exception ex)
                     {
-                        string text = Properties.Resources.ExceptionRegistrySave + ex.Message;
-                        MessageBox.Show(text, Properties.Resources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
+                        MessageBox.Show(Properties.Resources.ExceptionRegistrySave + ex.Message, Properties.Resources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
                     }
                 }
 
@@ -116,8 +114,7 @@ namespace EndpointClientTray.Views
             }
             else
             {
-                string text = Properties.Resources.UnableToConnect;
-                MessageBox.Show(text, Properties.Resources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
+                MessageBox.Show(Properties.Resources.UnableToConnect, Properties.Resources.GeneralError, MessageBoxButton.OK, MessageBoxImage.Error);
             }
 
             BtnConnect.IsEnabled = true;

@@ -61,8 +61,8 @@ namespace EndpointClientTray.Utilities
                 if (key != null)
                 {
                     // Any nonzero stored value reads as true, not just 1.
-                    settings.AutoLogin = (await Utilities.GetValueAsync<int>(key, REG_VALUE_TCP_AUTO_LOGIN, REG_DEFAULT_TCP_AUTO_LOGIN)) == default(int) ? false : true;
-                    settings.RememberCredentials = (await Utilities.GetValueAsync<int>(key, REG_VALUE_TCP_CREDENTIALS, REG_DEFAULT_TCP_CREDENTIALS)) == default(int) ? false : true;
+                    settings.AutoLogin = await Utilities.GetValueAsync<int>(key, REG_VALUE_TCP_AUTO_LOGIN, REG_DEFAULT_TCP_AUTO_LOGIN) != 0;
+                    settings.RememberCredentials = await Utilities.GetValueAsync<int>(key, REG_VALUE_TCP_CREDENTIALS, REG_DEFAULT_TCP_CREDENTIALS) != 0;
                     // The DWORD is read as int and cast to uint, so a value stored above
                     // int.MaxValue comes back unchanged in bits. For example, -1 becomes
                     // 4294967295.
@@ -76,7 +76,7 @@ namespace EndpointClientTray.Utilities
                     // Keeps UserPassword non-null so that ConnectBtnEnabled can read its Length.
                     if(settings.UserPassword == null) { settings.UserPassword = ""; }
 
-                    settings.JobMessages = (await Utilities.GetValueAsync<int>(key, REG_VALUE_TCP_JOB_MESSAGES, REG_DEFAULT_TCP_JOB_MESSAGES)) == default(int) ? false : true;
+                    settings.JobMessages = await Utilities.GetValueAsync<int>(key, REG_VALUE_TCP_JOB_MESSAGES, REG_DEFAULT_TCP_JOB_MESSAGES) != 0;
                     LoadProgramModes(key, settings);
                     // Must run last. Incomplete settings stay dirty so the UI prompts for review;
                     // complete ones load clean.
