@@ -55,7 +55,7 @@ namespace ScannerWrapper
             // instead of deleting the same object twice.
             if (info != null)
             {
-                Module1.delete((void*)info, 1uL);
+                Module1.delete(info, 1uL);
                 _infoProvider = null;
             }
         }
