@@ -26,7 +26,7 @@ namespace ScanningClient.Models
             {
                 // A null ScannerName or FriendlyName throws here. An empty filter matches every
                 // scanner, because IndexOf of "" is 0.
-                accepted = clientScanner.ScannerName.ToString().IndexOf(filter, 0, StringComparison.CurrentCultureIgnoreCase) >= 0
+                accepted = clientScanner.ScannerName.IndexOf(filter, 0, StringComparison.CurrentCultureIgnoreCase) >= 0
                            || clientScanner.FriendlyName.IndexOf(filter, 0, StringComparison.CurrentCultureIgnoreCase) >= 0
                            || clientScanner.ScannerType.ToString().IndexOf(filter, 0, StringComparison.CurrentCultureIgnoreCase) >= 0;
             }

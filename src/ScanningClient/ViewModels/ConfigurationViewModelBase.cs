@@ -84,7 +84,7 @@ namespace ScanningClient.ViewModels {
 		/// </summary>
 		public async Task UpdateIsClosableAsync() {
 			if (Settings != null && Settings.IsDirty) {
-				var result = System.Windows.MessageBox.Show(Properties.Resources.MainWindowExitDirty, Properties.Resources.Save, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
+				var result = MessageBox.Show(Properties.Resources.MainWindowExitDirty, Properties.Resources.Save, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
 
 				switch (result) {
 				case MessageBoxResult.Yes:

@@ -57,8 +57,6 @@ namespace ScanningClient.Views
         {
             if (sender is TextBox)
             {
-                TextBox tb = sender as TextBox;
-
                 int value;
                 // Each typed chunk must parse as an integer or be a single period. Anything else
                 // is discarded before it reaches the text box.
