@@ -19,9 +19,7 @@ namespace Client_Control_Panel.Models
             var result = true;
             foreach (var printer in printers.Printers)
             {
-                var restart = result;
-                var success = await RunQuery(printer);
-                result = restart && success;
+                result &= await RunQuery(printer);
             }
             return result;
         }
@@ -35,8 +33,7 @@ namespace Client_Control_Panel.Models
             {
                 CurrentPrinterUpdated?.Invoke(printer.DisplayName);
 
-                var success = await QueryPrinter(printer);
-                result = success;
+                result = await QueryPrinter(printer);
             }
 
             return result;
@@ -53,7 +50,7 @@ namespace Client_Control_Panel.Models
             try
             {
                 // Runs the blocking query off the UI thread.
-                await Task.Run(() => success = m_tlibPrint.QueryLocalPrinter(printer.Name));
+                success = await Task.Run(() => m_tlibPrint.QueryLocalPrinter(printer.Name));
             }
             catch (Exception)
             {

@@ -12,12 +12,12 @@ namespace Client_Control_Panel.Utilities
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             var ret = false;
-            if ((int)value == 1 && (bool)parameter == true ||
-                (int)value == 2 && (bool)parameter == false)
+            if ((int)value == 1 && (bool)parameter ||
+                (int)value == 2 && !(bool)parameter)
             {
                 ret = true;
             }
-            else if ((int)value == 2 && (bool)parameter == true)
+            else if ((int)value == 2 && (bool)parameter)
             {
                 ret = false;
             }
@@ -33,12 +33,12 @@ namespace Client_Control_Panel.Utilities
         {
             var ret = 2;
 
-            if ((bool)value == false)
+            if (!(bool)value)
             {
                 return Binding.DoNothing;
             }
 
-            if ((bool)parameter == true)
+            if ((bool)parameter)
             {
                 ret = 1;
             }

@@ -27,7 +27,7 @@ namespace Client_Control_Panel.Utilities
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             var ret = 0;
-            if ((bool)value == true)
+            if ((bool)value)
             {
                 ret = 1;
             }

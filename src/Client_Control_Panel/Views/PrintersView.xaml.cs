@@ -53,8 +53,8 @@ namespace Client_Control_Panel.Views
             if (printersListViewScrollViewer == null && System.Windows.Media.VisualTreeHelper.GetChildrenCount(lvPrinters) > 0)
             {
                 // Get slider and scrollviewer, then add ScrollChange event handler when data is loaded
-                var brdr = System.Windows.Media.VisualTreeHelper.GetChild(lvPrinters, 0) as Decorator;
-                printersListViewScrollViewer = brdr?.Child as ScrollViewer;
+                var border = System.Windows.Media.VisualTreeHelper.GetChild(lvPrinters, 0) as Decorator;
+                printersListViewScrollViewer = border?.Child as ScrollViewer;
 
                 // If the child is not a ScrollViewer, the field stays null and the lookup is
                 // retried on the next collection change.

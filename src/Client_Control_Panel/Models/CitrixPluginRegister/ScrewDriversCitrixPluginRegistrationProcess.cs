@@ -25,12 +25,12 @@ namespace Client_Control_Panel.Models.CitrixPluginRegister
             // must handle FileNotFoundException.
             if (!File.Exists(registrationExecutablePath))
             {
-                throw new FileNotFoundException($"{Resources.ICAExecutableNotFound}", registrationExecutablePath);
+                throw new FileNotFoundException(Resources.ICAExecutableNotFound, registrationExecutablePath);
             }
 
             if (!File.Exists(icaPluginDllPath))
             {
-                throw new FileNotFoundException($"{Resources.ICAPluginNotFound}", icaPluginDllPath);
+                throw new FileNotFoundException(Resources.ICAPluginNotFound, icaPluginDllPath);
             }
 
             try
