@@ -100,7 +100,7 @@ namespace Custom_Controls
             // On a click into an empty, unfocused box, focus is taken and the caret is put at 0.
             // Handling the click keeps it from placing the caret anywhere else, so the first digit
             // starts the first section.
-            if (IsFocused == false && Text.Length == 0)
+            if (!IsFocused && Text.Length == 0)
             {
                 Focus();
                 SelectionStart = 0;
@@ -367,7 +367,7 @@ namespace Custom_Controls
             // after the second are ignored.
             ip = IPAddressFormatter.ReadBlanksAsNoDigit(ip);
             string[] ipArray = ip.Split('-');
-            return ipArray.Length > 1 && IPAddress.TryParse(ipArray[0], out _) && IPAddress.TryParse(ipArray[1], out _) ? true : false;
+            return ipArray.Length > 1 && IPAddress.TryParse(ipArray[0], out _) && IPAddress.TryParse(ipArray[1], out _);
         }
         /// <summary>
         /// Checks if a given IP column index in the Text box is the start of an IP address section (hundreds place)

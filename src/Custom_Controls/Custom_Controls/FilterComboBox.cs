@@ -78,13 +78,13 @@ namespace Custom_Controls
         {
             if (SelectedItem != null)
             {
-                var bexp = GetBindingExpression(SelectedItemProperty);
+                var bindingExpression = GetBindingExpression(SelectedItemProperty);
 
                 // Only a non-null item that differs by reference from the one cached at open is
                 // written back, so reselecting the same item writes nothing.
-                if (bexp != null && _cachedValue != SelectedItem)
+                if (bindingExpression != null && _cachedValue != SelectedItem)
                 {
-                    bexp.UpdateSource();
+                    bindingExpression.UpdateSource();
                 }
             }
 

@@ -405,7 +405,7 @@ namespace Custom_Controls
 
             for (int loopIndex = pos; loopIndex < _mask.Length; loopIndex++)
             {
-                if (_mask.IsEditPosition(loopIndex) == false)
+                if (!_mask.IsEditPosition(loopIndex))
                 {
                     newPos = loopIndex;
                     break;

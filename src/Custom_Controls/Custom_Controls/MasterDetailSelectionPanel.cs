@@ -20,19 +20,19 @@ namespace Custom_Controls
         private static void MasterListViewPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             // Remove the event handler
-            var mdsp = d as MasterDetailSelectionPanel;
-            if (mdsp != null)
+            var panel = d as MasterDetailSelectionPanel;
+            if (panel != null)
             {
                 var oldValue = e.OldValue as ListView;
                 if (oldValue != null)
                 {
-                    oldValue.PreviewMouseWheel -= mdsp.MasterListView_PreviewMouseWheel;
+                    oldValue.PreviewMouseWheel -= panel.MasterListView_PreviewMouseWheel;
                 }
 
                 var newValue = e.NewValue as ListView;
                 if (newValue != null)
                 {
-                    newValue.PreviewMouseWheel += mdsp.MasterListView_PreviewMouseWheel;
+                    newValue.PreviewMouseWheel += panel.MasterListView_PreviewMouseWheel;
                 }
             }
         }

@@ -13,11 +13,11 @@ namespace Custom_Controls
             get
             {
                 // Only exactly 1 reads as on, so values in between during a drag read as off.
-                return (Value == 1);
+                return (Value == ENABLED);
             }
             set
             {
-                Value = (value == true ? 1 : 0);
+                Value = (value ? ENABLED : DISABLED);
             }
         }
 

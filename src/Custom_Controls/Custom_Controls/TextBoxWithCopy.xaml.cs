@@ -21,13 +21,13 @@ namespace Custom_Controls
 
         static void OnTextChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var obj = d as TextBoxWithCopy;
-            if (obj != null)
+            var textBoxWithCopy = d as TextBoxWithCopy;
+            if (textBoxWithCopy != null)
             {
                 // tb is null until InitializeComponent has run.
-                if (obj.tb != null)
+                if (textBoxWithCopy.tb != null)
                 {
-                    obj.tb.Text = (string)e.NewValue;
+                    textBoxWithCopy.tb.Text = (string)e.NewValue;
                 }
             }
         }

@@ -248,18 +248,15 @@ namespace Custom_Controls.Logging
 
             if (oldLog != null && oldLog.IsDirty)
             {
-                string warningMessage = Beldemex.Library.WPF.Properties.Resources.SavePreviousLog;
-                MessageBoxResult result = MessageBox.Show(warningMessage, Beldemex.Library.WPF.Properties.Resources.MainWindowMessageBoxSave, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
+                MessageBoxResult result = MessageBox.Show(Resources.SavePreviousLog, Resources.MainWindowMessageBoxSave, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
 
                 if (result == MessageBoxResult.Yes)
                 {
-                    bool bSavedSuccess = await oldLog.SaveOptionsAsync();
-                    bSuccess = bSavedSuccess;
+                    bSuccess = await oldLog.SaveOptionsAsync();
                 }
                 else if (result == MessageBoxResult.No)
                 {
-                    bool bDidRevert = await oldLog.ReadOptionsAsync();
-                    bSuccess = bDidRevert;
+                    bSuccess = await oldLog.ReadOptionsAsync();
                 }
                 else if (result == MessageBoxResult.Cancel)
                 {
@@ -285,8 +282,7 @@ namespace Custom_Controls.Logging
             }
             else
             {
-                bool bWasSuccessful = await LoggingConfigurationModel.DisableUniversalLoggingAsync();
-                bSuccess = bWasSuccessful;
+                bSuccess = await LoggingConfigurationModel.DisableUniversalLoggingAsync();
             }
 
             return bSuccess;
@@ -297,13 +293,11 @@ namespace Custom_Controls.Logging
 
             if (loggingOption.Mode)
             {
-                bool bWasSuccessful = await LoggingConfigurationModel.EnableLoggingOptionAsync(loggingOption);
-                bSuccess = bWasSuccessful;
+                bSuccess = await LoggingConfigurationModel.EnableLoggingOptionAsync(loggingOption);
             }
             else
             {
-                bool bWasSuccessful = await LoggingConfigurationModel.DisableLoggingOptionAsync(loggingOption);
-                bSuccess = bWasSuccessful;
+                bSuccess = await LoggingConfigurationModel.DisableLoggingOptionAsync(loggingOption);
             }
 
             return bSuccess;
@@ -312,15 +306,13 @@ namespace Custom_Controls.Logging
         {
             bool bSuccess = true;
 
-            if (preset.Mode == true)
+            if (preset.Mode)
             {
-                bool bWasSuccessful = await LoggingConfigurationModel.EnablePresetAsync(preset);
-                bSuccess = bWasSuccessful;
+                bSuccess = await LoggingConfigurationModel.EnablePresetAsync(preset);
             }
             else
             {
-                bool bWasSuccessful = await LoggingConfigurationModel.DisablePresetAsync(preset);
-                bSuccess = bWasSuccessful;
+                bSuccess = await LoggingConfigurationModel.DisablePresetAsync(preset);
             }
 
             return bSuccess;
@@ -376,7 +368,7 @@ namespace Custom_Controls.Logging
         {
             bool bSuccess = true;
 
-            // Forearch loop through all the log options, removing the files inline with the wildcard selection.
+            // Foreach loop through all the log options, removing the files inline with the wildcard selection.
             foreach (LogOptions options in LoggingConfigurationModel.Logs)
             {
                 try
@@ -393,8 +385,8 @@ namespace Custom_Controls.Logging
             }
 
             // Message boxing time
-            if (bSuccess == true)
-                System.Windows.MessageBox.Show(Resources.LoggingMessageBoxDeleteLogFilesSuccessful, Resources.LoggingMessageBoxDeleteLogFiles, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            if (bSuccess)
+                MessageBox.Show(Resources.LoggingMessageBoxDeleteLogFilesSuccessful, Resources.LoggingMessageBoxDeleteLogFiles, MessageBoxButton.OK, MessageBoxImage.Asterisk);
             else
                 MessageBox.Show(Resources.RemoveFilesFailed, Resources.Error, MessageBoxButton.OK, MessageBoxImage.Hand);
             return bSuccess;
@@ -417,8 +409,7 @@ namespace Custom_Controls.Logging
         {
             if (LogOptionsCollection.Logs.Any((x) => x.IsDirty))
             {
-                string exitDirtyMessage = Resources.MainWindowExitDirty;
-                MessageBoxResult result = MessageBox.Show(exitDirtyMessage, Resources.MainWindowMessageBoxSave, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
+                MessageBoxResult result = MessageBox.Show(Resources.MainWindowExitDirty, Resources.MainWindowMessageBoxSave, MessageBoxButton.YesNoCancel, MessageBoxImage.Question);
 
                 switch (result)
                 {

@@ -80,9 +80,7 @@ namespace Custom_Controls.Logging
 		/// </summary>
 		private async Task<bool> ApplyDefaultsAsync()
 		{
-			bool success = true;
-			success &= true 
-				& await LogDefaults.SaveOptionsAsync();
+			bool success = await LogDefaults.SaveOptionsAsync();
 
 			await logOptions.ReadOptionsAsync();
 

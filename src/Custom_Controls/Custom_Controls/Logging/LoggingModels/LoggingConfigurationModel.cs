@@ -70,7 +70,7 @@ namespace Custom_Controls.Logging.LoggingModels
 		/// </summary>
 		public void EnableUniversalLogging()
 		{
-			if (!UnviersalLoggingWarning())
+			if (!UniversalLoggingWarning())
 				UniversalLogging = false;
 		}
 
@@ -240,7 +240,7 @@ namespace Custom_Controls.Logging.LoggingModels
 				return false;
 		}
 
-		private bool UnviersalLoggingWarning()
+		private bool UniversalLoggingWarning()
 		{
 			MessageBoxResult result = MessageBox.Show(Properties.Resources.LoggingIsOff + "\n\n" +
 					Properties.Resources.LoggingEnable,

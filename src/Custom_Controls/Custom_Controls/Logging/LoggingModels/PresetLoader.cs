@@ -5,8 +5,6 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using System.Xml.Serialization;
 
-#pragma warning disable 168
-
 namespace Custom_Controls.Logging.LoggingModels
 {
 	public class PresetLoader
@@ -22,7 +20,7 @@ namespace Custom_Controls.Logging.LoggingModels
 			{
 				presets = await ParsePresets(presetURI);
 			}
-			catch (Exception exc)
+			catch (Exception)
 			{
 			}
 			return presets;
@@ -35,9 +33,7 @@ namespace Custom_Controls.Logging.LoggingModels
 
 			// The root element must be named Presets, and its children are read as Preset items.
 			XmlSerializer xmlSerializer = new XmlSerializer(typeof(List<Preset>), new XmlRootAttribute("Presets"));
-			var obj = (List<Preset>)xmlSerializer.Deserialize(reader);
-
-			return obj;
+			return (List<Preset>)xmlSerializer.Deserialize(reader);
 		}
 	}
 }

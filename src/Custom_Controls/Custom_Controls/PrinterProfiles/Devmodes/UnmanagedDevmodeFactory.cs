@@ -60,7 +60,7 @@ namespace Custom_Controls.PrinterProfiles.Devmodes
             IntPtr pDevmode = await _imports.HeapAllocForDevmode(devmode.Length);
 
             // Copies the devmode into the unmanaged pointer.
-            Marshal.Copy(devmode.ToArray(), 0, pDevmode, devmode.Length);
+            Marshal.Copy(devmode, 0, pDevmode, devmode.Length);
 
             return pDevmode;
         }

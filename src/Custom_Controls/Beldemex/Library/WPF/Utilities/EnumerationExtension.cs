@@ -28,7 +28,7 @@ namespace Beldemex.Library.WPF.Utilities
                 var enumType = Nullable.GetUnderlyingType(value) ?? value;
 
                 // A non-enum type throws, so EnumType holds either null or an enum type.
-                if (enumType.IsEnum == false)
+                if (!enumType.IsEnum)
                     throw new ArgumentException("Type must be an enumeration.");
 
                 _enumType = enumType;
