@@ -74,7 +74,7 @@ namespace Beldemex.Library
 					bool added = false;
 					if (comparer != null)
 					{
-						if (Items.Contains(item, comparer) == false)
+						if (!Items.Contains(item, comparer))
 						{
 							Items.Add(item);
 							added = true;
@@ -82,7 +82,7 @@ namespace Beldemex.Library
 					}
 					else
 					{
-						if (Items.Contains(item) == false)
+						if (!Items.Contains(item))
 						{
 							Items.Add(item);
 							added = true;

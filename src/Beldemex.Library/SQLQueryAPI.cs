@@ -171,8 +171,8 @@ namespace Beldemex.Library
             {
                 await Task.Run(() => connection.ConnectionString = connectionString);
                 await Task.Run(() => connection.OpenAsync());
-                var adapter = new OdbcCommand(query, connection);
-                returnValue = await adapter.ExecuteScalarAsync();
+                var command = new OdbcCommand(query, connection);
+                returnValue = await command.ExecuteScalarAsync();
             }
 
             return returnValue;
@@ -186,8 +186,8 @@ namespace Beldemex.Library
             {
                 await Task.Run(() => connection.ConnectionString = connectionString);
                 await Task.Run(() => connection.OpenAsync());
-                OdbcCommand adapter = new OdbcCommand(query, connection);
-                returnValue = await adapter.ExecuteNonQueryAsync();
+                OdbcCommand command = new OdbcCommand(query, connection);
+                returnValue = await command.ExecuteNonQueryAsync();
             }
 
             return returnValue;

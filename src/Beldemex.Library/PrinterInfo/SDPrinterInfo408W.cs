@@ -19,7 +19,7 @@ namespace Beldemex.Library.PrinterInfo
         public uint dwIsDefault;
 
         // Printer Naming
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = (260))]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
         public string szNativePrinterName;
 
         // Adjusted SD Printer Name

@@ -193,7 +193,7 @@ namespace Beldemex.Library.RegistryAccess
         public async static Task<string> SDInstallPath()
         {
             RegistryKey rkSubKey = null;
-            string sIntallPath = string.Empty;
+            string sInstallPath = string.Empty;
             try
             {
                 // Opened for reading only, so a standard user can read the path and a missing key
@@ -206,7 +206,7 @@ namespace Beldemex.Library.RegistryAccess
                 {
                     // The cast throws if the value is stored as a non-string type. That exception
                     // is reported by the catch and the result stays empty.
-                    sIntallPath = await Task.Run(() => (string)rkSubKey.GetValue("InstallPath", string.Empty));
+                    sInstallPath = await Task.Run(() => (string)rkSubKey.GetValue("InstallPath", string.Empty));
 
                 }
             }
@@ -219,7 +219,7 @@ namespace Beldemex.Library.RegistryAccess
                 rkSubKey?.Close();
             }
 
-            return sIntallPath;
+            return sInstallPath;
         }
         
         public static string ProgramDataBeldemexPath()
