@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Data;
+using Beldemex.Library.RegistryAccess;
 
 namespace Client_Control_Panel.Utilities
 {
@@ -7,17 +8,17 @@ namespace Client_Control_Panel.Utilities
     {
         /// <summary>
         /// The bool parameter chooses which code counts as checked: true checks when the value is
-        /// 1, false checks when the value is 2.
+        /// the registry cache (1), false checks when it is none (2).
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
             var ret = false;
-            if ((int)value == 1 && (bool)parameter ||
-                (int)value == 2 && !(bool)parameter)
+            if ((int)value == Definitions.REG_CACHE_METHOD_REGISTRY && (bool)parameter ||
+                (int)value == Definitions.REG_CACHE_METHOD_NONE && !(bool)parameter)
             {
                 ret = true;
             }
-            else if ((int)value == 2 && (bool)parameter)
+            else if ((int)value == Definitions.REG_CACHE_METHOD_NONE && (bool)parameter)
             {
                 ret = false;
             }
@@ -31,7 +32,7 @@ namespace Client_Control_Panel.Utilities
         /// </summary>
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            var ret = 2;
+            var ret = Definitions.REG_CACHE_METHOD_NONE;
 
             if (!(bool)value)
             {
@@ -40,11 +41,11 @@ namespace Client_Control_Panel.Utilities
 
             if ((bool)parameter)
             {
-                ret = 1;
+                ret = Definitions.REG_CACHE_METHOD_REGISTRY;
             }
             else
             {
-                ret = 2;
+                ret = Definitions.REG_CACHE_METHOD_NONE;
             }
             return ret;
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Data;
+using Beldemex.Library.RegistryAccess;
 
 namespace Client_Control_Panel.Utilities
 {
@@ -13,11 +14,11 @@ namespace Client_Control_Panel.Utilities
         {
             var ret = false;
             // Throws if value is not a boxed int, for example null.
-            if ((int)value == 1)
+            if ((int)value == Restrictions.Force)
             {
                 ret = true;
             }
-            else if ((int)value == 2)
+            else if ((int)value == Restrictions.Deny)
             {
                 ret = false;
             }
@@ -29,11 +30,11 @@ namespace Client_Control_Panel.Utilities
             var ret = 0;
             if ((bool)value)
             {
-                ret = 1;
+                ret = Restrictions.Force;
             }
             else
             {
-                ret = 2;
+                ret = Restrictions.Deny;
             }
             return ret;
         }
